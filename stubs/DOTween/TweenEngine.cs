@@ -7,5 +7,10 @@ namespace DG.Tweening
         internal static void Step(float deltaTime)
         {
         }
+
+        /// <summary>Drops every tween; called by StandIn.Engine.Reset.</summary>
+        internal static void Clear()
+        {
+        }
     }
 }
