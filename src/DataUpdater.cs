@@ -10,6 +10,7 @@ public class UpdateConfig {
     public static readonly string DBFile = "Archery_config";
     public static readonly string PackageName = "com.soltalia.shooting.archery.free";
 	public static int Version = 100;
+	public static string ServerHost = "203.0.113.15";
 }
 
 public class DataUpdater : BaseAllSceneSingleton<DataUpdater> {
@@ -109,6 +110,7 @@ public class DataUpdater : BaseAllSceneSingleton<DataUpdater> {
 	public IEnumerator GetServerVersion(){
 		string targetPath = Path.Combine(Application.persistentDataPath, UpdateConfig.VersionFile);
 
+		int localVersion = GetLocalVersion();
 		WWW www = new WWW(GetUrl());
 		yield return www;
 		while (!www.isDone) {
@@ -122,7 +124,7 @@ public class DataUpdater : BaseAllSceneSingleton<DataUpdater> {
 			serverVersion = GetVersionFromFile(targetPath);
 
 			// 若版本号需要更新, 则更新各类数据
-			if (serverVersion > GetLocalVersion()) {
+			if (serverVersion > localVersion) {
 				StartCoroutine(DownloadDBFile());
 			}
 		} else {
@@ -133,7 +135,7 @@ public class DataUpdater : BaseAllSceneSingleton<DataUpdater> {
 	}
 
 	public IEnumerator DownloadDBFile() {
-		WWW www = new WWW(GetUrl());
+		WWW www = new WWW(GetUrl() + "&file=db");
 
 		yield return www;
 		while (!www.isDone) {
@@ -149,7 +151,7 @@ public class DataUpdater : BaseAllSceneSingleton<DataUpdater> {
 
 	// 每个渠道使用不同的URL(除了版本号)
 	private string GetUrl() {
-		return string.Format("http://203.0.113.15/request.php?name=archeryclub&packagename={0}&chanal={1}&versioncode={2}&dataversion={3}", 
+		return string.Format("http://" + UpdateConfig.ServerHost + "/request.php?name=archeryclub&packagename={0}&chanal={1}&versioncode={2}&dataversion={3}", 
 			UpdateConfig.PackageName, GetChanal(), 100, GetLocalVersion());
 	}
 
