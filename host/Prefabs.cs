@@ -132,6 +132,8 @@ namespace Host
                 sp.BowPanel = Add(g, "BowPanel", typeof(BowPanel));
                 sp.ArrowPanel = Add(g, "ArrowPanel", typeof(ArrowPanel));
                 sp.ComPanel = Add(g, "ComPanel", typeof(ComPanel));
+                sp.ArrowPanel.SetActive(false);                                    // hidden pages: woken only when their tab opens
+                sp.ComPanel.SetActive(false);
                 Get<BowPanel>(sp.BowPanel).tgroup = Dots(sp.BowPanel, 4);
                 Get<ArrowPanel>(sp.ArrowPanel).tgroup = Dots(sp.ArrowPanel, 2);
                 Get<ComPanel>(sp.ComPanel).tgroup = Dots(sp.ComPanel, 5);
