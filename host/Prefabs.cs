@@ -123,7 +123,14 @@ namespace Host
                     }
                     return b;
                 }).ToArray());
-            Reg("ui/giftPanel", T(typeof(GiftPanel)), g => { Get<GiftPanel>(g).breathAnimation = "breath"; Get<GiftPanel>(g).openAnimation = "open"; });
+            Reg("ui/giftPanel", T(typeof(GiftPanel)), g =>
+            {
+                var p = Get<GiftPanel>(g);
+                p.breathAnimation = "breath"; p.openAnimation = "open";
+                // the coin badge and Play are shown by OnClickGet
+                (p.Coin = Get<RectTransform>(Add(g, "Coin", typeof(RectTransform)))).gameObject.SetActive(false);
+                (p.Play = Get<Button>(Add(g, "Play", typeof(Button)))).gameObject.SetActive(false);
+            });
 
             // shop view
             Reg("ui/shopPanel", T(typeof(shopPanel)), g =>

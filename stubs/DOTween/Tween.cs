@@ -106,7 +106,8 @@ namespace DG.Tweening
                 {
                     if (s.fired || pos < s.at) continue;
                     s.fired = true;
-                    s.callback();
+                    // DOTween's safe mode: an exception in a callback is logged and the sequence goes on.
+                    try { s.callback(); } catch (Exception e) { StandIn.Engine.Log?.Invoke("Exception in a tween callback: " + e); }
                     if (killed) return true;
                     continue;
                 }
