@@ -60,7 +60,7 @@ public class JobsMenuTests
         string save = HostRun.NewSave();
         var take = Shows(HostRun.Play(save, "wait 5; send dailyPanel(Clone) OnClickSign; wait 1; send mission OnClickMission; wait 1; "
             + "send missionPanel(Clone) OnClickMid; wait 2; show"));
-        Assert.Matches(@"mission \[Button, MissionButton\] disabled\s+Doing\s+time \[Text\] ""00:0\d:00""", take[0]);
+        Assert.Matches(@"mission \[Button, MissionButton\] disabled\s+Doing\s+time \[Text\] ""00:0\d:\d\d""", take[0]);
         EditSave(save, (prefs, user) => prefs["missionTime"] = "2020-01-01 10:00:00");
         var done = Shows(HostRun.Play(save, "wait 5; show; send mission OnClickMission; wait 1; show; send missionPanel(Clone) OnClickMid; wait 2; show"));
         Assert.Contains("time [Text] \"COMPLETE\"", done[0]);

@@ -3,18 +3,11 @@ using System.Collections.Generic;
 
 namespace Spine
 {
-    public class Animation
-    {
-        public Animation(string name) { Name = name; }
-        public string Name { get; private set; }
-    }
-
     public class TrackEntry
     {
-        internal TrackEntry(int trackIndex, Animation animation, bool loop) { TrackIndex = trackIndex; Animation = animation; Loop = loop; }
-        public int TrackIndex { get; private set; }
-        public Animation Animation { get; private set; }
-        public bool Loop { get; set; }
+        internal TrackEntry(string animationName, bool loop) { AnimationName = animationName; Loop = loop; }
+        internal string AnimationName;
+        internal bool Loop;
     }
 
     public class AnimationState
@@ -24,16 +17,9 @@ namespace Spine
         /// <summary>Replaces the track's current animation.</summary>
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            var entry = new TrackEntry(trackIndex, new Animation(animationName), loop);
+            var entry = new TrackEntry(animationName, loop);
             tracks[trackIndex] = entry;
             return entry;
-        }
-
-        /// <summary>The animation playing on the track, or null.</summary>
-        public TrackEntry GetCurrent(int trackIndex)
-        {
-            TrackEntry entry;
-            return tracks.TryGetValue(trackIndex, out entry) ? entry : null;
         }
     }
 }

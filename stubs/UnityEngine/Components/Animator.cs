@@ -10,12 +10,10 @@ namespace UnityEngine
         double time;
 
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
 
         /// <summary>Set until a transition would consume it; there is no state machine to do so.</summary>
         public void SetTrigger(string name) { triggers.Add(name); }
 
         public void SetTime(double time) { this.time = time; }
-        public double GetTime() => time;
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.AudioClip and AudioSource: clips have a name and a length; a source keeps
-// what it was told to play as state (playing, paused, volume, loop, mute). Nothing sounds.
+// what it was told to play as state (playing, paused, volume, loop). Nothing sounds.
 namespace UnityEngine
 {
     public sealed class AudioClip : Object
@@ -13,7 +13,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
 
         bool playing, paused;
         float startedAt, pausedAt, oneShotEnd;
