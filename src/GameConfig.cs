@@ -600,7 +600,7 @@ public class GameConfig
         }
 
         // With a TaskOneScore of 50 the reward is 40, 60, 80 or 100 coins for 0 to 3 stars.
-        Coin = Mathf.CeilToInt(config.TaskOneScore * (1.2f + (CurData.Star - 1) * 0.4f));
+        Coin = Mathf.CeilToInt(config.TaskOneScore * (4 + 2 * CurData.Star) / 5f);
         UserData.GetInstance().AddCoin(Coin);
 
         // The saved record keeps the best score, the best stars and any Metal ever earned.

@@ -60,7 +60,7 @@ public class RulesTests
 
 	[Theory]
 	[InlineData(50, 85, 3, 2, true, 115, true, 2, 80)]    // 3 left arrows are 30; 2 misses pass "fewer than 3", fail "fewer than 2"
-	[InlineData(21, 70, 2, 3, false, 90, false, 0, 17)]   // below the medal score; no task done; 21 * 0.8 = 16.8
+	[InlineData(50, 70, 2, 3, false, 90, false, 0, 40)]   // below the medal score; no task done; 50 * 0.8 is 40, not 41
 	[InlineData(21, 100, 0, 0, true, 100, true, 3, 42)]
 	[InlineData(21, 10, 0, 2, false, 10, false, 1, 26)]   // 21 * 1.2 = 25.2 rounds up
 	public void ResultScoresLeftArrowsJudgesMissesAndPaysByStars(int taskOne, int total, int left, int misses, bool one,
