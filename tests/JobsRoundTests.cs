@@ -117,8 +117,9 @@ public class JobsRoundTests
 	{
 		string poor = HostRun.Play(Save(0, 1, true), "wait 5; send dailyPanel(Clone) OnClickSign; send startPanel(Clone) OnClickPvp; wait 3; send pvpReadyPanel(Clone) OnClickRight; send pvpReadyPanel(Clone) OnClickPlay; wait 1; show");
 		Assert.Contains("coinNotEnoughPanel(Clone) [CoinNotEnoughPanel]", After(poor, "show"));
-		// Shots 9 s apart from the matchmaking on: at least one in each of the player's 20 s turns, none during a shot in flight.
-		string duel = "wait 5; " + Times(Shot.Replace("wait 10", "wait 8.4"), 22) + "show; ";
+		// Shots 9 s apart from the matchmaking on: one in each of the player's 20 s turns, none during a shot in flight. The
+		// finger is held 1.5 s, so a touch during the 1 s turn banner lets go after it, when the game opens the turn.
+		string duel = "wait 5; " + Times(Shot.Replace("wait 0.55", "wait 1.45").Replace("wait 10", "wait 7.5"), 24) + "show; ";
 		string o = HostRun.Play("wait 5; send dailyPanel(Clone) OnClickSign; send startPanel(Clone) OnClickPvp; wait 3; send pvpReadyPanel(Clone) OnClickRight; show; send pvpReadyPanel(Clone) OnClickLeft; "
 			+ "send pvpReadyPanel(Clone) OnClickPlay; wait 1; show; " + duel + "send pvpOverPanel(Clone) OnClickWell; show; send pvpOverPanel(Clone) OnClickRematch; "
 			+ duel + "send pvpOverPanel(Clone) OnClickBack; wait 3; send pvpPanel(Clone) OnClickBack; wait 2; show");

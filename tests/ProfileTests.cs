@@ -17,6 +17,7 @@ static class ProfileSetup
 		string dir = AppContext.BaseDirectory;
 		while (!File.Exists(Path.Combine(dir, "Archery.slnx"))) dir = Path.GetDirectoryName(dir);
 		StandIn.Engine.StreamingAssetsPath = Path.Combine(dir, "StreamingAssets");
+		UpdateConfig.ServerHost = "127.0.0.1:9";   // this machine, where nothing answers: the data stays as shipped
 		Restart();
 	}
 
