@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
 
 namespace Tests
 {
@@ -16,6 +18,36 @@ namespace Tests
             Directory.CreateDirectory(dir);
             return dir;
         }
+
+        /// <summary>
+        /// A save whose player has unlocked the levels 1..last (the profile UserData keeps under "userdata"): the last
+        /// one not played, the one before it with 1 star, special levels with 0, the others with 3.
+        /// </summary>
+        public static string Save(int coin, int last, bool signedToday, bool rated)
+        {
+            var chapters = new JsonObject();
+            for (int i = 1; i <= last; i++)
+            {
+                string c = ((i - 1) / 30 + 1).ToString();
+                chapters[c] ??= new JsonObject { ["Levels"] = new JsonObject() };
+                chapters[c]["Levels"][i.ToString()] = new JsonObject { ["id"] = i, ["Level"] = (i - 1) % 30 + 1,
+                    ["Star"] = i == last || i % 5 == 0 ? 0 : i == last - 1 ? 1 : 3, ["Score"] = 0, ["Metal"] = false, ["lastTime"] = "" };
+            }
+            var user = new JsonObject { ["Coin"] = coin, ["EquipBow"] = 1, ["JianDaiNum"] = 0, ["EquipArrow"] = 1, ["EquipEffect"] = 0,
+                ["Miaozhun"] = false, ["EquipHero"] = 1, ["OwnGong"] = new JsonObject { ["1"] = new JsonObject() },
+                ["OwnArrow"] = new JsonObject { ["1"] = new JsonObject() }, ["OwnCom"] = new JsonObject(), ["SignData"] = new JsonObject(),
+                ["HeroData"] = new JsonObject { ["1"] = new JsonObject() }, ["Chapters"] = chapters };
+            var strings = new JsonObject { ["userdata"] = user.ToJsonString() };
+            if (signedToday) strings["signTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            var ints = new JsonObject();
+            if (rated) ints["rate"] = 1;
+            string save = NewSave();
+            File.WriteAllText(Path.Combine(save, "playerprefs.json"), new JsonObject { ["ints"] = ints, ["strings"] = strings }.ToJsonString());
+            return save;
+        }
+
+        /// <summary>The output of each "show", in order.</summary>
+        public static string[] Shows(string output) => output.Split("> show").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
 
         public static string Play(string save, string commands, bool ads = true)
         {

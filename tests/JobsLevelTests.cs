@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Tests;
@@ -11,28 +10,10 @@ using Xunit;
 // played through the host as a player types them.
 public class JobsLevelTests
 {
-    static string[] Shows(string output) => output.Split("> show").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
+    static string[] Shows(string output) => HostRun.Shows(output);
     static string Text(string show, string name) => Regex.Match(show, "\\b" + Regex.Escape(name) + " \\[Text[^\\]]*\\] \"([^\"]*)\"").Groups[1].Value;
 
-    // A save whose player has unlocked the levels 1..last (the profile UserData keeps under "userdata"), signed in today.
-    static string Save(int last)
-    {
-        string save = HostRun.NewSave();
-        var chapters = new JsonObject();
-        for (int i = 1; i <= last; i++)
-        {
-            string c = ((i - 1) / 30 + 1).ToString();
-            chapters[c] ??= new JsonObject { ["Levels"] = new JsonObject() };
-            chapters[c]["Levels"][i.ToString()] = new JsonObject { ["id"] = i, ["Level"] = (i - 1) % 30 + 1 };
-        }
-        var user = new JsonObject { ["Coin"] = 500, ["EquipBow"] = 1, ["JianDaiNum"] = 0, ["EquipArrow"] = 1, ["EquipEffect"] = 0,
-            ["Miaozhun"] = false, ["EquipHero"] = 1, ["OwnGong"] = new JsonObject { ["1"] = new JsonObject() },
-            ["OwnArrow"] = new JsonObject { ["1"] = new JsonObject() }, ["OwnCom"] = new JsonObject(), ["SignData"] = new JsonObject(),
-            ["HeroData"] = new JsonObject { ["1"] = new JsonObject() }, ["Chapters"] = chapters };
-        var strings = new JsonObject { ["userdata"] = user.ToJsonString(), ["signTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") };
-        File.WriteAllText(Path.Combine(save, "playerprefs.json"), new JsonObject { ["ints"] = new JsonObject(), ["strings"] = strings }.ToJsonString());
-        return save;
-    }
+    static string Save(int last) => HostRun.Save(500, last, true, false);
 
     // From the start screen to a level's stage info (no gift ad); page > 1 turns the chapter pages first.
     static string ToLevel(int stage, int page = 1) => "wait 5; send startPanel(Clone) OnClickStart; wait 3; "

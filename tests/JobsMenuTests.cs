@@ -9,8 +9,7 @@ using Xunit;
 // Jobs 1-6, 19 and 20 of the start issue, played through the host as a player types them.
 public class JobsMenuTests
 {
-    // The output of each "show", in order.
-    static string[] Shows(string output) => output.Split("> show").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
+    static string[] Shows(string output) => HostRun.Shows(output);
 
     // Edits the saved PlayerPrefs between two runs on the same save (the profile under "userdata").
     static void EditSave(string save, Action<JsonObject, JsonObject> edit)

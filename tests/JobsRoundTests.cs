@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Text.Json;
 using System.Text.RegularExpressions;
 using Tests;
 using Xunit;
@@ -20,18 +19,7 @@ public class JobsRoundTests
 	static string Enter(int level) => "wait 5; send dailyPanel(Clone) OnClickSign; send startPanel(Clone) OnClickStart; wait 3; send map1 OnMapClick; wait 3; send stage" + level
 		+ " OnClickLevel; wait 1; send giftPanel(Clone) OnClickStart; wait 5; send stageInfoPanel(Clone) OnClickOK; " + Tap;
 
-	// A player's profile in chapter 1 up to the given level (not played yet), the one before it with 1 star, the rest with
-	// 3 (special levels 0), as UserData keeps it under "userdata".
-	static string Save(int coin, int last, bool rated)
-	{
-		string levels = string.Join(",", Enumerable.Range(1, last).Select(i => "\"" + i + "\":{\"id\":" + i + ",\"Level\":" + i + ",\"Star\":"
-			+ (i == last || i % 5 == 0 ? 0 : i == last - 1 ? 1 : 3) + ",\"Score\":0,\"Metal\":false,\"lastTime\":\"\"}"));
-		string user = "{\"Coin\":" + coin + ",\"EquipBow\":1,\"JianDaiNum\":0,\"EquipArrow\":1,\"EquipEffect\":0,\"Miaozhun\":false,\"EquipHero\":1,"
-			+ "\"OwnGong\":{\"1\":{}},\"OwnArrow\":{\"1\":{}},\"OwnCom\":{},\"SignData\":{},\"HeroData\":{\"1\":{}},\"Chapters\":{\"1\":{\"Levels\":{" + levels + "}}}}";
-		string dir = HostRun.NewSave();
-		File.WriteAllText(Path.Combine(dir, "playerprefs.json"), "{\"ints\":{" + (rated ? "\"rate\":1" : "") + "},\"strings\":{\"userdata\":" + JsonSerializer.Serialize(user) + "}}");
-		return dir;
-	}
+	static string Save(int coin, int last, bool rated) => HostRun.Save(coin, last, false, rated);
 
 	static int Num(string output, string pattern) => int.Parse(Regex.Match(output, pattern).Groups[1].Value);
 	static string After(string output, string command) => output.Substring(output.LastIndexOf("> " + command));
