@@ -10,7 +10,6 @@ using Xunit;
 // played through the host as a player types them.
 public class JobsLevelTests
 {
-    static string[] Shows(string output) => HostRun.Shows(output);
     static string Text(string show, string name) => Regex.Match(show, "\\b" + Regex.Escape(name) + " \\[Text[^\\]]*\\] \"([^\"]*)\"").Groups[1].Value;
 
     static string Save(int last) => HostRun.Save(500, last, true, false);
@@ -27,7 +26,7 @@ public class JobsLevelTests
     [Fact]
     public void GiftBoxPaysTwentyToFortyNineCoinsThenTheLevelStarts()
     {
-        var s = Shows(HostRun.Play("wait 5; send startPanel(Clone) OnClickStart; wait 3; send map1 OnMapClick; wait 2; send stage1 OnClickLevel; wait 1; show; "
+        var s = HostRun.Shows(HostRun.Play("wait 5; send startPanel(Clone) OnClickStart; wait 3; send map1 OnMapClick; wait 2; send stage1 OnClickLevel; wait 1; show; "
             + "send giftPanel(Clone) OnClickGet; wait 2; show; send giftPanel(Clone) OnClickStart; wait 8; show"));
         int gift = int.Parse(Text(s[0], "CoinNum"));
         Assert.InRange(gift, 20, 49);
@@ -42,7 +41,7 @@ public class JobsLevelTests
     public void ALevelShowsItsTasksAndTheAimDecidesTheRingAndTheCounts()
     {
         string everySecond = string.Concat(Enumerable.Repeat("wait 1; show; ", 6));
-        var s = Shows(HostRun.Play(ToLevel(1) + "show; send stageInfoPanel(Clone) OnClickOK; wait 2; " + Tap
+        var s = HostRun.Shows(HostRun.Play(ToLevel(1) + "show; send stageInfoPanel(Clone) OnClickOK; wait 2; " + Tap
             + "touch down 540 1000; wait 0.6; touch up 540 1000; " + everySecond + "wait 4; show; "
             + FarRight + "show; touch down 540 1000; wait 12; show", ads: false));
         Assert.Equal("Score at least 20", Text(s[0], "task1"));
@@ -59,7 +58,7 @@ public class JobsLevelTests
     public void AWindArrowAndTheBowSightBoughtInARoundTakeTheWindAndPutTheShotInTheCentre()
     {
         string save = Save(9);
-        var s = Shows(HostRun.Play(save, ToLevel(9) + "send stageInfoPanel(Clone) OnClickOK; wait 2; touch down 540 1000; touch up 540 1000; wait 2; "
+        var s = HostRun.Shows(HostRun.Play(save, ToLevel(9) + "send stageInfoPanel(Clone) OnClickOK; wait 2; touch down 540 1000; touch up 540 1000; wait 2; "
             + "send gamePanel(Clone) OnOutWindClick; send gamePanel(Clone) OnWind5BtnClick; wait 1; show; send buySurePanel(Clone) OnClickOk; wait 1; "
             + "send gamePanel(Clone) OnClickMiaozhun; wait 1; send buySurePanel(Clone) OnClickOk; wait 1; show; " + FarRight + "show", ads: false));
         Assert.Contains("<color=#ffa300ff>50</color>", s[0]);
@@ -76,12 +75,12 @@ public class JobsLevelTests
     {
         string save = Save(39);
         string level = ToLevel(9, 2) + "send stageInfoPanel(Clone) OnClickOK; wait 2; touch down 540 1000; touch up 540 1000; wait 2; show; ";
-        var s = Shows(HostRun.Play(save, level + "send bowRangePanel(Clone) OnClickClose; wait 1; " + Straight + "show", ads: false));
+        var s = HostRun.Shows(HostRun.Play(save, level + "send bowRangePanel(Clone) OnClickClose; wait 1; " + Straight + "show", ads: false));
         Assert.Contains("bowRangePanel(Clone) [BowRangePanel]", s[0]);
         Assert.Contains("\n  warn", s[0]);
         Assert.DoesNotContain("bowRangePanel", s[1]);
         Assert.Equal(("Miss", "0/39"), (Text(s[1], "resultTxt"), Text(s[1], "BullTxt")));
-        var shop = Shows(HostRun.Play(save, level + "send bowRangePanel(Clone) OnClickOk; wait 4; show", ads: false));
+        var shop = HostRun.Shows(HostRun.Play(save, level + "send bowRangePanel(Clone) OnClickOk; wait 4; show", ads: false));
         Assert.Contains("shopPanel(Clone) [shopPanel]", shop[1]);
     }
 
@@ -90,17 +89,17 @@ public class JobsLevelTests
     {
         string save = Save(6);
         string enter = "send stageInfoPanel(Clone) OnClickOK; wait 2; touch down 540 1000; touch up 540 1000; wait 2; show; key back; wait 1; ";
-        var three = Shows(HostRun.Play(save, ToLevel(3) + enter + "send gamePanel(Clone) OnOutWindClick; wait 1; show", ads: false));
+        var three = HostRun.Shows(HostRun.Play(save, ToLevel(3) + enter + "send gamePanel(Clone) OnOutWindClick; wait 1; show", ads: false));
         Assert.Contains("guide(Clone) [GuidePanel]", three[0]);
         Assert.Contains("\n  wind", three[0].Substring(three[0].IndexOf("guide(Clone)")));
         Assert.Equal("-5", Text(three[0], "windTxt"));
         Assert.DoesNotContain("guide(Clone)", three[1]);
-        var six = Shows(HostRun.Play(save, ToLevel(6) + enter + "send gamePanel(Clone) OnClickMiaozhun; wait 1; show; " + FarRight + "show", ads: false));
+        var six = HostRun.Shows(HostRun.Play(save, ToLevel(6) + enter + "send gamePanel(Clone) OnClickMiaozhun; wait 1; show; " + FarRight + "show", ads: false));
         Assert.Contains("bowsight", six[0].Substring(six[0].IndexOf("guide(Clone)")));
         Assert.DoesNotContain("guide(Clone)", six[1]);
         Assert.Contains("ScoreBuff", six[1]);
         Assert.Equal("10/22", Text(six[2], "BullTxt"));
-        var again = Shows(HostRun.Play(save, ToLevel(3) + enter, ads: false));
+        var again = HostRun.Shows(HostRun.Play(save, ToLevel(3) + enter, ads: false));
         Assert.DoesNotContain("guide(Clone)", again[0]);
     }
 
@@ -110,7 +109,7 @@ public class JobsLevelTests
         string shots = string.Concat(Enumerable.Repeat(Straight + "show; ", 6));
         string output = HostRun.Play(Save(5), "wait 5; send startPanel(Clone) OnClickStart; wait 3; send map1 OnMapClick; wait 2; send stage5 OnClickLevel; wait 8; "
             + "show; " + Tap + shots + "send ratePanel(Clone) OnClickClose; wait 3; show", ads: false);
-        var s = Shows(output);
+        var s = HostRun.Shows(output);
         Assert.DoesNotContain("stageInfoPanel", s[0]);
         Assert.Contains("ColorSwitch [ColorSwitch]", s[1]);
         // the first shot, straight, takes the centre box: 2 or 5 points, ten times on a level not played today

@@ -9,7 +9,6 @@ using Xunit;
 // Jobs 1-6, 19 and 20 of the start issue, played through the host as a player types them.
 public class JobsMenuTests
 {
-    static string[] Shows(string output) => HostRun.Shows(output);
 
     // Edits the saved PlayerPrefs between two runs on the same save (the profile under "userdata").
     static void EditSave(string save, Action<JsonObject, JsonObject> edit)
@@ -28,13 +27,13 @@ public class JobsMenuTests
     public void LaunchShowsLoadingThenStartAndTheDailyPanelOnlyOnTheFirstStartOfADay()
     {
         string save = HostRun.NewSave();
-        var first = Shows(HostRun.Play(save, "wait 0.1; show; wait 5; show; send dailyPanel(Clone) OnClickSign; wait 2"));
+        var first = HostRun.Shows(HostRun.Play(save, "wait 0.1; show; wait 5; show; send dailyPanel(Clone) OnClickSign; wait 2"));
         Assert.Contains("loadingPanel [LoadingPanel]", first[0]);
         Assert.DoesNotContain("startPanel", first[0]);
         Assert.Contains("startPanel(Clone) [ViewStart]", first[1]);
         Assert.Contains("dailyPanel(Clone) [DailyPanel]", first[1]);
         Assert.DoesNotContain("loadingPanel", first[1]);
-        var again = Shows(HostRun.Play(save, "wait 5; show"));
+        var again = HostRun.Shows(HostRun.Play(save, "wait 5; show"));
         Assert.Contains("startPanel(Clone)", again[0]);
         Assert.DoesNotContain("dailyPanel", again[0]);
     }
@@ -43,12 +42,12 @@ public class JobsMenuTests
     public void DailySignInPaysTheDayOnceAndTheStripShowsSignedTodayAndLocked()
     {
         string save = HostRun.NewSave();
-        var day1 = Shows(HostRun.Play(save, "wait 5; send dailyPanel(Clone) OnClickSign; wait 2; show; "
+        var day1 = HostRun.Shows(HostRun.Play(save, "wait 5; send dailyPanel(Clone) OnClickSign; wait 2; show; "
             + "send startPanel(Clone) OnClickDaily; wait 1; send dailyPanel(Clone) OnClickSign; wait 2; show"));
         Assert.Contains("coin [Text, CoinUpdater] \"520\"", day1[0]);
         Assert.Contains("coin [Text, CoinUpdater] \"520\"", day1[1]);
         EditSave(save, (prefs, user) => prefs["signTime"] = "2020-01-01 10:00:00");
-        var day2 = Shows(HostRun.Play(save, "wait 5; show; send dailyPanel(Clone) OnClickSign; wait 2; show"));
+        var day2 = HostRun.Shows(HostRun.Play(save, "wait 5; show; send dailyPanel(Clone) OnClickSign; wait 2; show"));
         Assert.Matches(@"btns \(0\) \[DailyButton\]\s+signed\s+coinText \[Text\] ""20""\s+btns \(1\) \[DailyButton\]\s+today\s+coinText \[Text\] ""30""\s+btns \(2\) \[DailyButton\]\s+locked", day2[0]);
         Assert.Contains("coin [Text, CoinUpdater] \"550\"", day2[1]);
     }
@@ -57,11 +56,11 @@ public class JobsMenuTests
     public void AMissionIsTakenRunsItsTimePaysItsRewardAndANewOneIsOffered()
     {
         string save = HostRun.NewSave();
-        var take = Shows(HostRun.Play(save, "wait 5; send dailyPanel(Clone) OnClickSign; wait 1; send mission OnClickMission; wait 1; "
+        var take = HostRun.Shows(HostRun.Play(save, "wait 5; send dailyPanel(Clone) OnClickSign; wait 1; send mission OnClickMission; wait 1; "
             + "send missionPanel(Clone) OnClickMid; wait 2; show"));
         Assert.Matches(@"mission \[Button, MissionButton\] disabled\s+Doing\s+time \[Text\] ""00:0\d:\d\d""", take[0]);
         EditSave(save, (prefs, user) => prefs["missionTime"] = "2020-01-01 10:00:00");
-        var done = Shows(HostRun.Play(save, "wait 5; show; send mission OnClickMission; wait 1; show; send missionPanel(Clone) OnClickMid; wait 2; show"));
+        var done = HostRun.Shows(HostRun.Play(save, "wait 5; show; send mission OnClickMission; wait 1; show; send missionPanel(Clone) OnClickMid; wait 2; show"));
         Assert.Contains("time [Text] \"COMPLETE\"", done[0]);
         Assert.Contains("ButtonTxt [Text] \"COLLECT\"", done[1]);
         int reward = int.Parse(Regex.Match(done[1], @"MissionReward \[Text\] ""\+(\d+)""").Groups[1].Value);
@@ -75,10 +74,10 @@ public class JobsMenuTests
     {
         string save = HostRun.NewSave();
         HostRun.Play(save, "wait 5; send Sound OnSoundClick false; wait 1");
-        var after = Shows(HostRun.Play(save, "wait 5; show; send Music OnMusicClick false; send Sound OnSoundClick true; wait 1"))[0];
+        var after = HostRun.Shows(HostRun.Play(save, "wait 5; show; send Music OnMusicClick false; send Sound OnSoundClick true; wait 1"))[0];
         Assert.Contains("Sound [Toggle, ToggleCall] off", after);
         Assert.Contains("Music [Toggle, ToggleCall] on", after);
-        after = Shows(HostRun.Play(save, "wait 5; show"))[0];
+        after = HostRun.Shows(HostRun.Play(save, "wait 5; show"))[0];
         Assert.Contains("Sound [Toggle, ToggleCall] on", after);
         Assert.Contains("Music [Toggle, ToggleCall] off", after);
     }
@@ -89,7 +88,7 @@ public class JobsMenuTests
         string save = HostRun.NewSave();
         HostRun.Play(save, "wait 5");
         EditSave(save, (prefs, user) => user["Coin"] = 3000);
-        var s = Shows(HostRun.Play(save, "wait 5; key back; wait 1; " + Enter + "send map1 OnMapClick; wait 1; send bigMapPanel(Clone) OnClickShop; wait 4; "
+        var s = HostRun.Shows(HostRun.Play(save, "wait 5; key back; wait 1; " + Enter + "send map1 OnMapClick; wait 1; send bigMapPanel(Clone) OnClickShop; wait 4; "
             + "send BowPanel OnClickRight; send BowPanel OnEquipClick; wait 1; show; "
             + "send tab_arrow OnValueChange true; wait 1; send ArrowPanel OnClickRight; send ArrowPanel OnEquipClick; wait 1; show; "
             + "send tab_com OnValueChange true; wait 1; send ComPanel OnEquipClick; send ComPanel OnClickRight; send ComPanel OnEquipClick; "
@@ -120,7 +119,7 @@ public class JobsMenuTests
         });
         string output = HostRun.Play(save, "wait 5; key back; wait 1; " + Enter + "show; send mapSelect(Clone) OnClickNext; wait 1; send map2 OnMapClick; wait 1; show; "
             + "send mapSelect(Clone) OnClickPrevious; wait 1; send map1 OnMapClick; wait 1; show; send stage3 OnClickLevel; wait 3");
-        var s = Shows(output);
+        var s = HostRun.Shows(output);
         Assert.Matches(@"StarTxt \[Text\] ""4/75""\s+PrizeText \[Text\] ""1/25""\s+LevelText \[Text\] ""2/30""", s[0]);
         Assert.Matches(@"LevelText \[Text\] ""0/30""\s+UnlockText \[Text\] ""20 stars to unlock""\s+MapNameText \[Text\] ""Forest""\s+Lock", s[1]);
         Assert.DoesNotContain("stageSelect", s[1]);
@@ -136,7 +135,7 @@ public class JobsMenuTests
     {
         string output = HostRun.Play("wait 5; key back; wait 1; send mission OnClickMission; wait 1; key back; wait 1; "
             + Enter + "send map1 OnMapClick; wait 1; key back; wait 1; show; key back; wait 4; show; key back; wait 1");
-        var s = Shows(output);
+        var s = HostRun.Shows(output);
         Assert.Contains("mapSelect(Clone) [MapSelect]", s[0]);
         Assert.DoesNotContain("stageSelect", s[0]);
         Assert.Contains("startPanel(Clone)", s[1]);
@@ -155,7 +154,7 @@ public class JobsMenuTests
         string output = HostRun.Play("wait 0.1; show; wait 5; key back; wait 1; " + Enter + "send map1 OnMapClick; wait 1; send stage1 OnClickLevel; wait 2; "
             + "send giftPanel(Clone) OnClickClose; wait 5; send stageInfoPanel(Clone) OnClickOK; wait 2; touch down 540 960; touch up 540 960; wait 4; "
             + "send gamePanel(Clone) OnPauseClick; wait 2; show", ads);
-        var s = Shows(output);
+        var s = HostRun.Shows(output);
         Assert.Contains("[sdk] showBanner", output);
         Assert.Contains("[sdk] UmengStartLevel(Level_001)", output);
         Assert.Contains("[sdk] ShowFullScreenAdPause", output);
