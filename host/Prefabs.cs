@@ -208,9 +208,9 @@ namespace Host
             Target("jianba/jianba_guding_1", typeof(Jianba), 1, 0.019f);
             Target("jianba/xueren", typeof(Jianba), 1, 0.019f);
             Target("jianba/jianba_yidong_1", typeof(Jianba), 2, 0.01f);
-            foreach (var m in new[] { 3, 5 })                              // the special modes the level data uses
-                if (m == 3) Target("jianba/jianba_sp_3", typeof(Jianba), 3, 0.01f);
-                else Target("jianba/jianba_sp_" + m, typeof(SpecialJianba), m, 0.15f, 4);
+            // the special modes the level data uses
+            Target("jianba/jianba_sp_3", typeof(Jianba), 3, 0.01f);
+            Target("jianba/jianba_sp_5", typeof(SpecialJianba), 5, 0.15f, 4);
             for (int i = 1; i <= 5; i++) Target("jianba/jianba_anim_" + i, typeof(AnimalJianba), 4, 0.15f);
 
             // the special level's frame: turned up so that the grid Jiazi lays out in its x-z plane stands upright,
