@@ -1440,11 +1440,16 @@ public class SceneGame : SceneBase
     }
 
     /// <summary>
-    /// Swaps turns first. The other side's arrow is loaded and the new shooter's camera and hand
-    /// are reset, unless PVP shooting is over, in which case the result panel is shown.
+    /// Replaces a random-animation target as a level does, then swaps turns. The other side's
+    /// arrow is loaded and the new shooter's camera and hand are reset, unless PVP shooting is
+    /// over, in which case the result panel is shown.
     /// </summary>
     public void OnReadyPVP(object data)
     {
+        if (GameConfig.GetInstance().pvpConfig.JianbaMode == 4)
+        {
+            SetJianBaAnim();
+        }
         //deal with player change
         if (GameConfig.GetInstance().turn == 1)
         {

@@ -21,9 +21,9 @@ namespace Tests
 
         /// <summary>
         /// A save whose player has unlocked the levels 1..last (the profile UserData keeps under "userdata"): the last
-        /// one not played, the one before it with 1 star, special levels with 0, the others with 3.
+        /// one not played, the one before it with 1 star, special levels with 0, the others with 3; the bow equipped and owned.
         /// </summary>
-        public static string Save(int coin, int last, bool signedToday, bool rated)
+        public static string Save(int coin, int last, bool signedToday, bool rated, int bow = 1)
         {
             var chapters = new JsonObject();
             for (int i = 1; i <= last; i++)
@@ -33,8 +33,8 @@ namespace Tests
                 chapters[c]["Levels"][i.ToString()] = new JsonObject { ["id"] = i, ["Level"] = (i - 1) % 30 + 1,
                     ["Star"] = i == last || i % 5 == 0 ? 0 : i == last - 1 ? 1 : 3, ["Score"] = 0, ["Metal"] = false, ["lastTime"] = "" };
             }
-            var user = new JsonObject { ["Coin"] = coin, ["EquipBow"] = 1, ["JianDaiNum"] = 0, ["EquipArrow"] = 1, ["EquipEffect"] = 0,
-                ["Miaozhun"] = false, ["EquipHero"] = 1, ["OwnGong"] = new JsonObject { ["1"] = new JsonObject() },
+            var user = new JsonObject { ["Coin"] = coin, ["EquipBow"] = bow, ["JianDaiNum"] = 0, ["EquipArrow"] = 1, ["EquipEffect"] = 0,
+                ["Miaozhun"] = false, ["EquipHero"] = 1, ["OwnGong"] = new JsonObject { ["1"] = new JsonObject(), [bow.ToString()] = new JsonObject() },
                 ["OwnArrow"] = new JsonObject { ["1"] = new JsonObject() }, ["OwnCom"] = new JsonObject(), ["SignData"] = new JsonObject(),
                 ["HeroData"] = new JsonObject { ["1"] = new JsonObject() }, ["Chapters"] = chapters };
             var strings = new JsonObject { ["userdata"] = user.ToJsonString() };

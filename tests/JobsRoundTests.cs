@@ -14,6 +14,9 @@ public class JobsRoundTests
 	const string Tap = "wait 6; touch down 540 960; wait 0.05; touch up 540 960; ";
 
 	static string Times(string s, int n) => string.Concat(Enumerable.Repeat(s, n));
+	// A duel's ten shots, 9 s apart from the matchmaking on: one in each of the player's 20 s turns, none during a shot in
+	// flight. The finger is held 1.5 s, so a touch during the 1 s turn banner lets go after it, when the game opens the turn.
+	static readonly string Duel = "wait 5; " + Times(Shot.Replace("wait 0.55", "wait 1.45").Replace("wait 10", "wait 7.5"), 24) + "show; ";
 
 	// From the start screen into a level of chapter 1, past the gift box and the stage info.
 	static string Enter(int level) => "wait 5; send dailyPanel(Clone) OnClickSign; send startPanel(Clone) OnClickStart; wait 3; send map1 OnMapClick; wait 3; send stage" + level
@@ -105,12 +108,9 @@ public class JobsRoundTests
 	{
 		string poor = HostRun.Play(Save(0, 1, true), "wait 5; send dailyPanel(Clone) OnClickSign; send startPanel(Clone) OnClickPvp; wait 3; send pvpReadyPanel(Clone) OnClickRight; send pvpReadyPanel(Clone) OnClickPlay; wait 1; show");
 		Assert.Contains("coinNotEnoughPanel(Clone) [CoinNotEnoughPanel]", After(poor, "show"));
-		// Shots 9 s apart from the matchmaking on: one in each of the player's 20 s turns, none during a shot in flight. The
-		// finger is held 1.5 s, so a touch during the 1 s turn banner lets go after it, when the game opens the turn.
-		string duel = "wait 5; " + Times(Shot.Replace("wait 0.55", "wait 1.45").Replace("wait 10", "wait 7.5"), 24) + "show; ";
 		string o = HostRun.Play("wait 5; send dailyPanel(Clone) OnClickSign; send startPanel(Clone) OnClickPvp; wait 3; send pvpReadyPanel(Clone) OnClickRight; show; send pvpReadyPanel(Clone) OnClickLeft; "
-			+ "send pvpReadyPanel(Clone) OnClickPlay; wait 1; show; " + duel + "send pvpOverPanel(Clone) OnClickWell; show; send pvpOverPanel(Clone) OnClickRematch; "
-			+ duel + "send pvpOverPanel(Clone) OnClickBack; wait 3; send pvpPanel(Clone) OnClickBack; wait 2; show");
+			+ "send pvpReadyPanel(Clone) OnClickPlay; wait 1; show; " + Duel + "send pvpOverPanel(Clone) OnClickWell; show; send pvpOverPanel(Clone) OnClickRematch; "
+			+ Duel + "send pvpOverPanel(Clone) OnClickBack; wait 3; send pvpPanel(Clone) OnClickBack; wait 2; show");
 		Assert.Contains("Title [Text] \"Silver\"\n      fee [Text] \"50\"\n      award [Text] \"100\"", o);
 		Assert.Contains("pvpMatchPanel(Clone) [PvpMatchPanel]", After(o, "send pvpReadyPanel(Clone) OnClickPlay"));
 		// Each side's five shots are filled in; the computer's rings are rolled once, so the rematch repeats them.
@@ -123,5 +123,20 @@ public class JobsRoundTests
 		Assert.Equal(3, won.Length);   // the first panel twice (before and after the chat line), then the rematch's
 		Assert.All(won, c => Assert.Contains(c, new[] { 0, 40 }));
 		Assert.Contains("coin [Text, CoinUpdater] \"" + (520 - 20 + won[0] + won[2]) + "\"", After(o, "send pvpPanel(Clone) OnClickBack"));
+	}
+
+	[Fact]
+	public void AGoldDuelReplacesTheFallenAnimalTargetAfterEachShotAndPlaysToTheResult()
+	{
+		// Gold has animal targets, which fall after each shot; the Hunter Bow reaches them.
+		string o = HostRun.Play(HostRun.Save(170, 1, true, false, bow: 2), "wait 5; send startPanel(Clone) OnClickPvp; wait 3; send pvpReadyPanel(Clone) OnClickLeft; "
+			+ "send pvpReadyPanel(Clone) OnClickLeft; show; send pvpReadyPanel(Clone) OnClickPlay; " + Duel + "send pvpOverPanel(Clone) OnClickBack; wait 3; "
+			+ "send pvpPanel(Clone) OnClickBack; wait 2; show");
+		Assert.Contains("Title [Text] \"Gold\"\n      fee [Text] \"100\"", o);
+		string board = After(o, "send pvpReadyPanel(Clone) OnClickPlay");
+		Assert.Equal(10, Regex.Matches(board, "(You|Player)ScoreTxt \\(\\d\\) \\[Text\\] \"\\d+\"").Count);
+		int you = Num(board, "YouCoin \\[Text\\] \"(\\d+)\""), pc = Num(board, "PlayerCoin \\[Text\\] \"(\\d+)\"");
+		Assert.Equal(200, you + pc);
+		Assert.Contains("coin [Text, CoinUpdater] \"" + (170 - 100 + you) + "\"", After(o, "send pvpPanel(Clone) OnClickBack"));
 	}
 }
