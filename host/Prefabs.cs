@@ -29,13 +29,13 @@ namespace Host
         }
         static Type[] T(params Type[] t) => t;
 
-        // A Toggle whose onValueChanged calls the method on the target, as the prefab's stored listener does.
-        static Toggle Switch(GameObject parent, string name, GameObject target, string method)
+        // A Button or Toggle whose click or onValueChanged calls the method on the target, as the prefab's stored listener does.
+        static T Call<T>(GameObject parent, string name, GameObject target, string method, params Type[] more) where T : Selectable
         {
-            var g = Add(parent, name, typeof(Toggle), typeof(ToggleCall));
-            Get<ToggleCall>(g).target = target;
-            Get<ToggleCall>(g).method = method;
-            return Get<Toggle>(g);
+            var g = Add(parent, name, more.Prepend(typeof(T)).Append(typeof(StoredCall)).ToArray());
+            Get<StoredCall>(g).target = target;
+            Get<StoredCall>(g).method = method;
+            return Get<T>(g);
         }
         static void Coin(GameObject g) => Add(g, "coin", typeof(Text), typeof(CoinUpdater));
         static ShopToggleGroup Dots(GameObject page, int n)
@@ -44,12 +44,13 @@ namespace Host
             Get<ShopToggleGroup>(g).toggles = Enumerable.Range(1, n).Select(i => Get<Toggle>(Add(g, "dot" + i, typeof(Toggle)))).ToList();
             return Get<ShopToggleGroup>(g);
         }
-        // The wind-arrow buttons and the item icons whose Image sprites the HUDs read.
+        // The wind-arrow and bow sight buttons, and the item icons whose Image sprites the HUDs read.
         static void Hud(GameObject g, Component hud)
         {
             Set(hud, "Item1", Add(g, "Item1", typeof(Image)));
             Set(hud, "timeobj", Add(g, "timeobj", typeof(Image)));
-            Set(hud, "winds", Enumerable.Range(0, 5).Select(i => Get<Button>(Add(g, "wind" + (i + 1), typeof(Button), typeof(Image)))).ToArray());
+            Set(hud, "winds", Enumerable.Range(1, 5).Select(i => Call<Button>(g, "wind" + i, g, "OnWind" + i + "BtnClick", typeof(Image))).ToArray());
+            Set(hud, "miaozhun", Call<Button>(g, "miaozhun", g, "OnClickMiaozhun"));
             Set(hud, "WindBg", Add(g, "WindBg", typeof(Wind), typeof(Animator)));
         }
 
@@ -88,8 +89,9 @@ namespace Host
                 var m = Add(g, "mission", typeof(Button), typeof(MissionButton));   // a direct child: missionPanel goes to its parent's parent
                 v.mission = Get<Button>(m);
                 Get<MissionButton>(m).self = v.mission;
-                v.Sound = Switch(g, "Sound", g, "OnSoundClick");
-                v.Music = Switch(g, "Music", g, "OnMusicClick");
+                v.daily = Call<Button>(g, "daily", g, "OnClickDaily");
+                v.Sound = Call<Toggle>(g, "Sound", g, "OnSoundClick");
+                v.Music = Call<Toggle>(g, "Music", g, "OnMusicClick");
                 Coin(g);
             });
             Reg("ui/dailyPanel", T(typeof(DailyPanel)));                            // btns: seven DailyButtons from Register
@@ -109,6 +111,8 @@ namespace Host
                 Get<PageView>(pv).pages = pages;
                 Get<MapSelect>(g).pageView = Get<PageView>(pv);
                 Get<MapSelect>(g).imgs = pages.Select(Get<Image>).ToArray();
+                Get<MapSelect>(g).left = Call<Button>(g, "left", g, "OnClickPrevious");
+                Get<MapSelect>(g).right = Call<Button>(g, "right", g, "OnClickNext");
             });
             Reg("ui/stageSelect", T(typeof(StageSelect)), g =>
                 Get<StageSelect>(g).objs = Enumerable.Range(1, GameConfig.LevelNum).Select(i =>
@@ -144,6 +148,8 @@ namespace Host
                 Get<BowPanel>(sp.BowPanel).tgroup = Dots(sp.BowPanel, 4);
                 Get<ArrowPanel>(sp.ArrowPanel).tgroup = Dots(sp.ArrowPanel, 2);
                 Get<ComPanel>(sp.ComPanel).tgroup = Dots(sp.ComPanel, 5);
+                foreach (var page in new[] { sp.BowPanel, sp.ArrowPanel, sp.ComPanel })       // buy or equip
+                    Set(page.GetComponent<MonoBehaviour>(), "coin", Call<Button>(page, "coin", page, "OnEquipClick"));
                 foreach (var tab in new[] { "bow", "arrow", "com" })
                     Get<ChildPanel>(Add(g, "tab_" + tab, typeof(ChildPanel))).name = tab;
                 Coin(g);
@@ -167,6 +173,7 @@ namespace Host
             {
                 var hud = Get<ViewGame>(g);
                 Hud(g, hud);
+                hud.pause = Call<Button>(g, "pause", g, "OnPauseClick");
                 hud.Increase = Get<RectTransform>(Add(g, "Increase", typeof(Image)));
                 hud.Decrease = Get<RectTransform>(Add(g, "Decrease", typeof(Image)));
                 hud.ColorSwitch = Add(g, "ColorSwitch", typeof(ColorSwitch));
@@ -231,15 +238,17 @@ namespace Host
         }
     }
 
-    // A Toggle's stored listener in a prefab (a target object and a method name), added to the Toggle when the copy wakes.
-    public class ToggleCall : MonoBehaviour
+    // A Button's or a Toggle's stored listener in a prefab (a target object and a method name), added to its click or
+    // onValueChanged when the copy wakes.
+    public class StoredCall : MonoBehaviour
     {
         public GameObject target;
         public string method;
 
         void Awake()
         {
-            GetComponent<Toggle>().onValueChanged.AddListener(v => target.SendMessage(method, v));
+            if (GetComponent<Toggle>() != null) GetComponent<Toggle>().onValueChanged.AddListener(v => target.SendMessage(method, v));
+            else GetComponent<Button>().onClick.AddListener(() => target.SendMessage(method));
         }
     }
 }

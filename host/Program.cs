@@ -110,15 +110,17 @@ namespace Host
 
         static bool Num(string s, out float v) => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out v);
 
-        // A click: a disabled Selectable takes none; a Toggle with a stored listener changes to ARG (true/false) and its
-        // listener calls the method; anything else gets the message with ARG.
+        // A click: a disabled Selectable takes none; a Toggle with a stored listener for the method changes to ARG
+        // (true/false) and its listener calls it; a Button with one is clicked; anything else gets the message with ARG.
         static void Send(string name, string method, string arg)
         {
             var g = GameObject.Find(name);
             if (g == null) { Engine.Log("error: no active object " + name); return; }
             var sel = g.GetComponent<Selectable>();
             if (sel != null && !sel.interactable) { Engine.Log("error: " + name + " is not interactable"); return; }
-            if (g.GetComponent<ToggleCall>() != null && bool.TryParse(arg, out var on)) g.GetComponent<Toggle>().isOn = on;
+            bool stored = g.GetComponent<StoredCall>()?.method == method;
+            if (stored && sel is Toggle t && bool.TryParse(arg, out var on)) t.isOn = on;
+            else if (stored && sel is Button b) b.onClick.Invoke();
             else g.SendMessage(method, Arg(g, method, arg));
         }
 

@@ -16,7 +16,7 @@ public class JobsLevelTests
 
     // From the start screen to a level's stage info (no gift ad); page > 1 turns the chapter pages first.
     static string ToLevel(int stage, int page = 1) => "wait 5; send startPanel(Clone) OnClickStart; wait 3; "
-        + string.Concat(Enumerable.Repeat("send mapSelect(Clone) OnClickNext; wait 2; ", page - 1))
+        + string.Concat(Enumerable.Repeat("send right OnClickNext; wait 2; ", page - 1))
         + $"send map{page} OnMapClick; wait 2; send stage{stage} OnClickLevel; wait 8; ";
     // The tap that enters and, held at once, a straight shot of 0.6 s (the sway has no time to drift).
     const string Tap = "touch down 540 1000; ";
@@ -59,8 +59,8 @@ public class JobsLevelTests
     {
         string save = Save(9);
         var s = HostRun.Shows(HostRun.Play(save, ToLevel(9) + "send stageInfoPanel(Clone) OnClickOK; wait 2; touch down 540 1000; touch up 540 1000; wait 2; "
-            + "send gamePanel(Clone) OnOutWindClick; send gamePanel(Clone) OnWind5BtnClick; wait 1; show; send buySurePanel(Clone) OnClickOk; wait 1; "
-            + "send gamePanel(Clone) OnClickMiaozhun; wait 1; send buySurePanel(Clone) OnClickOk; wait 1; show; " + FarRight + "show", ads: false));
+            + "send gamePanel(Clone) OnOutWindClick; send wind5 OnWind5BtnClick; wait 1; show; send buySurePanel(Clone) OnClickOk; wait 1; "
+            + "send miaozhun OnClickMiaozhun; wait 1; send buySurePanel(Clone) OnClickOk; wait 1; show; " + FarRight + "show", ads: false));
         Assert.Contains("<color=#ffa300ff>50</color>", s[0]);
         Assert.Equal("-5", Text(s[1], "windTxt"));
         Assert.Contains("ScoreBuff", s[1]);
@@ -94,7 +94,7 @@ public class JobsLevelTests
         Assert.Contains("\n  wind", three[0].Substring(three[0].IndexOf("guide(Clone)")));
         Assert.Equal("-5", Text(three[0], "windTxt"));
         Assert.DoesNotContain("guide(Clone)", three[1]);
-        var six = HostRun.Shows(HostRun.Play(save, ToLevel(6) + enter + "send gamePanel(Clone) OnClickMiaozhun; wait 1; show; " + FarRight + "show", ads: false));
+        var six = HostRun.Shows(HostRun.Play(save, ToLevel(6) + enter + "send miaozhun OnClickMiaozhun; wait 1; show; " + FarRight + "show", ads: false));
         Assert.Contains("bowsight", six[0].Substring(six[0].IndexOf("guide(Clone)")));
         Assert.DoesNotContain("guide(Clone)", six[1]);
         Assert.Contains("ScoreBuff", six[1]);

@@ -22,6 +22,8 @@ public class JobsMenuTests
     }
 
     const string Enter = "send startPanel(Clone) OnClickStart; wait 4; ";
+    // A shop page's buy button: its name is shared with the coin label, so it is reached by its path.
+    static string Buy(string page) => "send SceneGame/UIRoot/shopPanel(Clone)/" + page + "/coin OnEquipClick; ";
 
     [Fact]
     public void LaunchShowsLoadingThenStartAndTheDailyPanelOnlyOnTheFirstStartOfADay()
@@ -43,7 +45,7 @@ public class JobsMenuTests
     {
         string save = HostRun.NewSave();
         var day1 = HostRun.Shows(HostRun.Play(save, "wait 5; send dailyPanel(Clone) OnClickSign; wait 2; show; "
-            + "send startPanel(Clone) OnClickDaily; wait 1; send dailyPanel(Clone) OnClickSign; wait 2; show"));
+            + "send daily OnClickDaily; wait 1; send dailyPanel(Clone) OnClickSign; wait 2; show"));
         Assert.Contains("coin [Text, CoinUpdater] \"520\"", day1[0]);
         Assert.Contains("coin [Text, CoinUpdater] \"520\"", day1[1]);
         EditSave(save, (prefs, user) => prefs["signTime"] = "2020-01-01 10:00:00");
@@ -75,11 +77,11 @@ public class JobsMenuTests
         string save = HostRun.NewSave();
         HostRun.Play(save, "wait 5; send Sound OnSoundClick false; wait 1");
         var after = HostRun.Shows(HostRun.Play(save, "wait 5; show; send Music OnMusicClick false; send Sound OnSoundClick true; wait 1"))[0];
-        Assert.Contains("Sound [Toggle, ToggleCall] off", after);
-        Assert.Contains("Music [Toggle, ToggleCall] on", after);
+        Assert.Contains("Sound [Toggle, StoredCall] off", after);
+        Assert.Contains("Music [Toggle, StoredCall] on", after);
         after = HostRun.Shows(HostRun.Play(save, "wait 5; show"))[0];
-        Assert.Contains("Sound [Toggle, ToggleCall] on", after);
-        Assert.Contains("Music [Toggle, ToggleCall] off", after);
+        Assert.Contains("Sound [Toggle, StoredCall] on", after);
+        Assert.Contains("Music [Toggle, StoredCall] off", after);
     }
 
     [Fact]
@@ -88,17 +90,20 @@ public class JobsMenuTests
         string save = HostRun.NewSave();
         HostRun.Play(save, "wait 5");
         EditSave(save, (prefs, user) => user["Coin"] = 3000);
-        var s = HostRun.Shows(HostRun.Play(save, "wait 5; key back; wait 1; " + Enter + "send map1 OnMapClick; wait 1; send bigMapPanel(Clone) OnClickShop; wait 4; "
-            + "send BowPanel OnClickRight; send BowPanel OnEquipClick; wait 1; show; "
-            + "send tab_arrow OnValueChange true; wait 1; send ArrowPanel OnClickRight; send ArrowPanel OnEquipClick; wait 1; show; "
-            + "send tab_com OnValueChange true; wait 1; send ComPanel OnEquipClick; send ComPanel OnClickRight; send ComPanel OnEquipClick; "
-            + "send ComPanel OnClickLeft; wait 1; show; send ComPanel OnClickRight; send ComPanel OnClickRight; send ComPanel OnEquipClick; wait 1; show; "
-            + "send shopPanel(Clone) OnClickBack; wait 4; show"));
+        string o = HostRun.Play(save, "wait 5; key back; wait 1; " + Enter + "send map1 OnMapClick; wait 1; send bigMapPanel(Clone) OnClickShop; wait 4; "
+            + "send BowPanel OnClickRight; " + Buy("BowPanel") + "wait 1; show; "
+            + "send tab_arrow OnValueChange true; wait 1; send ArrowPanel OnClickRight; " + Buy("ArrowPanel") + "wait 1; show; "
+            + "send tab_com OnValueChange true; wait 1; " + Buy("ComPanel") + "send ComPanel OnClickRight; " + Buy("ComPanel")
+            + "send ComPanel OnClickLeft; wait 1; show; send ComPanel OnClickRight; send ComPanel OnClickRight; " + Buy("ComPanel") + "wait 1; show; "
+            + "send ComPanel OnClickRight; send ComPanel OnClickRight; " + Buy("ComPanel") + "send shopPanel(Clone) OnClickBack; wait 4; show");
+        var s = HostRun.Shows(o);
         // 3000 + 20 signed - 800 bow - 800 hero - 200 quiver - 100 sight - 300 trail
         Assert.Matches(@"bowName \[Text\] ""Hunter Bow""[\s\S]*Equip \[Text\] ""Equiped""[\s\S]*coin \[Text, CoinUpdater\] ""2,220""", s[0]);
         Assert.Matches(@"arrowName \[Text\] ""Huntress""[\s\S]*Equip \[Text\] ""Equiped""[\s\S]*coin \[Text, CoinUpdater\] ""1,420""", s[1]);
         Assert.Contains("desc [Text] \"The Initial arrow +2\"", s[2]);
         Assert.Matches(@"comName \[Text\] ""Fire Trail""[\s\S]*Equip \[Text\] ""Equiped""[\s\S]*coin \[Text, CoinUpdater\] ""820""", s[3]);
+        // Star Trail, 1000 coins with 820: its buy button is disabled and refuses the click
+        Assert.Contains("error: SceneGame/UIRoot/shopPanel(Clone)/ComPanel/coin is not interactable", o);
         Assert.Contains("stageSelect(Clone) [StageSelect]", s[4]);
         Assert.Contains("coin [Text, CoinUpdater] \"820\"", s[4]);
     }
@@ -117,8 +122,8 @@ public class JobsMenuTests
             two["id"] = 2; two["Level"] = 2; two["Star"] = 1; two["Metal"] = false;
             levels["2"] = two;
         });
-        string output = HostRun.Play(save, "wait 5; key back; wait 1; " + Enter + "show; send mapSelect(Clone) OnClickNext; wait 1; send map2 OnMapClick; wait 1; show; "
-            + "send mapSelect(Clone) OnClickPrevious; wait 1; send map1 OnMapClick; wait 1; show; send stage3 OnClickLevel; wait 3");
+        string output = HostRun.Play(save, "wait 5; key back; wait 1; " + Enter + "show; send right OnClickNext; wait 1; send map2 OnMapClick; wait 1; show; "
+            + "send left OnClickPrevious; wait 1; send map1 OnMapClick; wait 1; show; send stage3 OnClickLevel; wait 3");
         var s = HostRun.Shows(output);
         Assert.Matches(@"StarTxt \[Text\] ""4/75""\s+PrizeText \[Text\] ""1/25""\s+LevelText \[Text\] ""2/30""", s[0]);
         Assert.Matches(@"LevelText \[Text\] ""0/30""\s+UnlockText \[Text\] ""20 stars to unlock""\s+MapNameText \[Text\] ""Forest""\s+Lock", s[1]);
@@ -153,7 +158,7 @@ public class JobsMenuTests
     {
         string output = HostRun.Play("wait 0.1; show; wait 5; key back; wait 1; " + Enter + "send map1 OnMapClick; wait 1; send stage1 OnClickLevel; wait 2; "
             + "send giftPanel(Clone) OnClickClose; wait 5; send stageInfoPanel(Clone) OnClickOK; wait 2; touch down 540 960; touch up 540 960; wait 4; "
-            + "send gamePanel(Clone) OnPauseClick; wait 2; show", ads);
+            + "send pause OnPauseClick; wait 2; show", ads);
         var s = HostRun.Shows(output);
         Assert.Contains("[sdk] showBanner", output);
         Assert.Contains("[sdk] UmengStartLevel(Level_001)", output);

@@ -32,7 +32,7 @@ public class JobsRoundTests
 	{
 		// 19 stars in chapter 1; a win of level 9 brings at least 20, which opens chapter 2 (Forest).
 		string o = HostRun.Play(Save(500, 9, true), Enter(9) + Times(Shot, 12) + "show; send winPanel1(Clone) OnClickMenu; wait 3; show; "
-			+ "send bigMapPanel(Clone) OnClickBack; wait 1; send mapSelect(Clone) OnClickNext; wait 2; show; send mapSelect(Clone) OnClickPrevious; wait 2; "
+			+ "send bigMapPanel(Clone) OnClickBack; wait 1; send right OnClickNext; wait 2; show; send left OnClickPrevious; wait 2; "
 			+ "send map1 OnMapClick; wait 3; send stage9 OnClickLevel; wait 1; send giftPanel(Clone) OnClickStart; wait 5; send stageInfoPanel(Clone) OnClickOK; " + Tap
 			+ Times(Shot, 12) + "send winPanel1(Clone) OnClickRetry; wait 2; show; send stageInfoPanel(Clone) OnClickOK; " + Tap + Times(Shot, 12)
 			+ "send winPanel1(Clone) OnClickNext; wait 3; send giftPanel(Clone) OnClickStart; wait 5");
@@ -43,7 +43,7 @@ public class JobsRoundTests
 		Assert.Matches("stage9 \\[StageButton, Button\\]\\n        star1\\n", map);
 		Assert.Equal(score >= 64, Regex.IsMatch(map, "\\n        metal\\n        LevelTxt \\[Text\\] \"9\""));
 		Assert.Contains("stage10 [StageButton, Button]\n", map);
-		string forest = After(o, "send mapSelect(Clone) OnClickNext");
+		string forest = After(o, "send right OnClickNext");
 		Assert.Contains("MapNameText [Text] \"Forest\"", forest);
 		Assert.Contains("LevelText [Text] \"1/30\"", forest);
 		Assert.Contains("level [Text] \"STAGE 9\"", After(o, "send winPanel1(Clone) OnClickRetry"));
@@ -92,9 +92,9 @@ public class JobsRoundTests
 	[Fact]
 	public void PauseResumesRetriesAndGoesToTheMenu()
 	{
-		string o = HostRun.Play(Enter(1) + "wait 1; send gamePanel(Clone) OnPauseClick; wait 1; show; send pausePanel1(Clone) OnClickResume; wait 1; show; "
-			+ "send gamePanel(Clone) OnPauseClick; wait 1; send pausePanel1(Clone) OnClickRetry; wait 2; show; send stageInfoPanel(Clone) OnClickOK; " + Tap
-			+ "wait 1; send gamePanel(Clone) OnPauseClick; wait 1; send pausePanel1(Clone) OnClickMenu; wait 3; show");
+		string o = HostRun.Play(Enter(1) + "wait 1; send pause OnPauseClick; wait 1; show; send pausePanel1(Clone) OnClickResume; wait 1; show; "
+			+ "send pause OnPauseClick; wait 1; send pausePanel1(Clone) OnClickRetry; wait 2; show; send stageInfoPanel(Clone) OnClickOK; " + Tap
+			+ "wait 1; send pause OnPauseClick; wait 1; send pausePanel1(Clone) OnClickMenu; wait 3; show");
 		Assert.Contains("pausePanel1(Clone) [PausePanel]\n  task1 [Text] \"Score at least 20\"", o);
 		string resumed = After(o, "send pausePanel1(Clone) OnClickResume");
 		Assert.DoesNotContain("pausePanel1", resumed.Substring(0, resumed.IndexOf("> send")));
