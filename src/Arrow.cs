@@ -452,7 +452,7 @@ public class Arrow : MonoBehaviour
         Vector2 pos1 = new Vector2(hitPos.x, hitPos.y);
         if (GameConfig.GetInstance().GameMode == 2 && GameConfig.GetInstance().turn == 1 || GameConfig.GetInstance().GameMode == 1)
         {
-            if (UserData.GetInstance().HaveMiaozhun())
+            if (UserData.GetInstance().HaveMiaozhun() && !GameConfig.GetInstance().IsSpLevel())
                 pos1 = new Vector2(GameConfig.GetInstance().JianBaCenter.position.x, GameConfig.GetInstance().JianBaCenter.position.y);
 
         }

@@ -28,7 +28,7 @@ public class BaseAllSceneSingleton<T> : MonoBehaviour where T : Component
             _instance = obj.AddComponent<T>();
             obj.name = _instance.GetType().Name;
             obj.hideFlags = HideFlags.DontSave;
-            obj.hideFlags = HideFlags.HideInHierarchy;
+            obj.hideFlags |= HideFlags.HideInHierarchy;
         }
 
         return _instance;

@@ -183,6 +183,8 @@ public class Breath : MonoBehaviour
     public void Ctrl(bool b)
     {
         isCtrl = b;
+        // Each change starts a new window, so a counter past the new limit cannot stop the sway.
+        counter = 0;
         if (isCtrl)
         {
             limite = 1.0f;

@@ -6,6 +6,8 @@ public class CoinUpdater : MonoBehaviour {
 
     public void Awake()
     {
+        // Found here, as a coin update may come before Start.
+        coin = GetComponent<UnityEngine.UI.Text>();
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("Msg_CoinUpdate", OnCoinChange);
     }
 
@@ -16,7 +18,6 @@ public class CoinUpdater : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        coin = GetComponent<UnityEngine.UI.Text>();
         // A first refresh is needed because no Msg_CoinUpdate may arrive before display.
         OnCoinChange(null);
 	}

@@ -167,8 +167,8 @@ public class DataUpdater : BaseAllSceneSingleton<DataUpdater> {
     private static void DecompressFileLZMA(string inFile, string outFile)
     {
         SevenZip.Compression.LZMA.Decoder coder = new SevenZip.Compression.LZMA.Decoder();
-        FileStream input = new FileStream(inFile, FileMode.Open);
-        FileStream output = new FileStream(outFile, FileMode.Create);
+        using FileStream input = new FileStream(inFile, FileMode.Open);
+        using FileStream output = new FileStream(outFile, FileMode.Create);
 
         // Read the decoder properties
         byte[] properties = new byte[5];

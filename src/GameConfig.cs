@@ -585,7 +585,8 @@ public class GameConfig
             CurData.Metal = true;
         }
 
-        // Star was reset to 0 in InitCurData, so this counts 0 to 3.
+        // Counted from 0 here, as quick unlock may already have set 3, so this counts 0 to 3.
+        CurData.Star = 0;
         if (CurData.OneComplete)
         {
             CurData.Star++;
@@ -661,6 +662,7 @@ public class GameConfig
         CurData.OneComplete = true;
         CurData.Metal = false;
         CurData.Star = 0;
+        CurData.Score = TotalBull;
 
         // Reward is the level id plus the total, e.g. level 5 with a total of 40 earns 45.
         Coin = Mathf.CeilToInt(config.id + TotalBull);

@@ -15,6 +15,8 @@ public class GiftPanel : MonoBehaviour,LayerOderInterface {
     public Button Get;
     public Button Play;
     private int nCoin;
+    private bool isOut;
+    private Sequence getSeq;
 
     public SkeletonGraphic skeletonAnimation;
 
@@ -56,7 +58,7 @@ public class GiftPanel : MonoBehaviour,LayerOderInterface {
         Play.gameObject.SetActive(true);
         SDKManager.ShowGiftAd();
         skeletonAnimation.AnimationState.SetAnimation(0, openAnimation, false);
-        var seq = DOTween.Sequence();
+        var seq = getSeq = DOTween.Sequence();
         // The 0.8 s wait lets the open animation play before the coin shows.
         seq.AppendInterval(0.8f);
         seq.AppendCallback(()=>
@@ -98,6 +100,14 @@ public class GiftPanel : MonoBehaviour,LayerOderInterface {
 
     public void OutToAct()
     {
+        // Leaves once, so the game is started once.
+        if (isOut) return;
+        isOut = true;
+        // A reward still opening is finished at once, before the panel goes.
+        if (getSeq != null)
+        {
+            getSeq.Complete(true);
+        }
         var seq = DOTween.Sequence();
         // Two identical tweens hold the panel off-screen for another 0.3 s before the game starts.
         seq.Append(bg.DOAnchorPos(new Vector2(0, 1800), 0.3f).SetEase(Ease.OutSine));

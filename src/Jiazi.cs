@@ -101,6 +101,8 @@ public class Jiazi : MonoBehaviour
 
         boxeff.gameObject.SetActive(true);
         boxeff.position = pos;
+        // A new hit restarts the wait, so an earlier hit's hide cannot cut this flash short.
+        this.StopAllCoroutines();
         this.StartCoroutine(DelayHideEff());
     }
 

@@ -96,6 +96,8 @@ public class PvpPanel :MonoBehaviour,LayerOderInterface {
             Destroy(match);
             match = null;
             AddReadyLayer();
+            // The back button may have been hidden when an opponent was found.
+            BackBtn.SetActive(true);
         }
         else
         {

@@ -13,6 +13,7 @@ public class RatePanel : MonoBehaviour,LayerOderInterface {
     /// </summary>
     private float count;
     private bool startCount;
+    private bool isOut;
 
     // Use this for initialization
     void Start () {
@@ -39,6 +40,8 @@ public class RatePanel : MonoBehaviour,LayerOderInterface {
 
     public void OnClickRate()
     {
+        // A second tap during the slide-out pays nothing more.
+        if (isOut) return;
         UserData.GetInstance().AddCoin(20);
         // Stores the "rate" key, which lets other code tell that a rating was given.
         PlayerPrefs.SetInt("rate", 1);
@@ -59,6 +62,9 @@ public class RatePanel : MonoBehaviour,LayerOderInterface {
 
     public void OutToAct()
     {
+        // Leaves once, so the win screen is asked for once.
+        if (isOut) return;
+        isOut = true;
         var seq = DOTween.Sequence();
         seq.Append(bg.DOAnchorPos(new Vector2(0, 1800), 0.3f).SetEase(Ease.OutSine));
         seq.AppendCallback(()=>

@@ -41,6 +41,7 @@ public class SceneGame : SceneBase
 
 	private float count;
 	public bool timeOut = false;
+	private Coroutine player1Shoot;     // the opponent's pending shot, stopped when the round is left or retried
 
 	private bool validTouch;     //触摸有效性
 
@@ -141,7 +142,7 @@ public class SceneGame : SceneBase
             // that, so a shot takes 4 to 13 s in total.
             float delayLa = Random.Range(1.0f, 5.0f);
             float delayShe = Random.Range(3.0f, 8.0f);
-            StartCoroutine(Player1ShootCase(delayLa, delayShe));
+            player1Shoot = StartCoroutine(Player1ShootCase(delayLa, delayShe));
         }
 
     }
@@ -1099,6 +1100,10 @@ public class SceneGame : SceneBase
 
     public void ReTryPVP()
     {
+        if (player1Shoot != null)
+        {
+            StopCoroutine(player1Shoot);
+        }
         BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("Msg_EnableBlank", false);
         BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("Msg_EnableBuff", false);
         UserData.GetInstance().LockArrow(UserData.GetInstance().GetEquipArrow());
@@ -1136,6 +1141,10 @@ public class SceneGame : SceneBase
     public void UnloadGame()
     {
         isInitedGame = false;
+        if (player1Shoot != null)
+        {
+            StopCoroutine(player1Shoot);
+        }
 
         //ui卸载
         //性能卸载
@@ -1390,6 +1399,10 @@ public class SceneGame : SceneBase
                         {
                             ShowWinPanel(null);
                         }
+                        if (GameConfig.GetInstance().config.id >= 5)
+                        {
+                            PlayerPrefs.SetInt("winfive",1);
+                        }
                     }
                     //中箭大于0 箭已经用完 但是总分不足
                     else if (GameConfig.GetInstance().HitNum > 0 && GameConfig.GetInstance().ArrowNum <= 0 && SDKManager.IsVedioAble())
@@ -1418,8 +1431,8 @@ public class SceneGame : SceneBase
                     {
                         ShowWinPanelSp(null);
                     }
-                    // Only this branch sets "winfive", and only from stage id 5 onward, which
-                    // switches the rating prompt to the every-fifth-win rule.
+                    // "winfive" is set from stage id 5 onward, which switches the rating prompt
+                    // to the every-fifth-win rule.
                     if (GameConfig.GetInstance().config.id >= 5)
                     {
                         PlayerPrefs.SetInt("winfive",1);

@@ -10,6 +10,7 @@ public class earnPanel : MonoBehaviour,LayerOderInterface {
 
 
     public RectTransform bg;
+    private bool isOut;
 	// Use this for initialization
 	void Start () {
         bg.anchoredPosition += new Vector2(0, 1700);
@@ -33,6 +34,9 @@ public class earnPanel : MonoBehaviour,LayerOderInterface {
 
     public void OnClickOK()
     {
+        // A second tap during the slide-out grants nothing more.
+        if (isOut) return;
+        isOut = true;
         GameConfig.GetInstance().AddArrow(1);
         OutToAct();
         

@@ -107,7 +107,8 @@ public class JobsLevelTests
     public void ASpecialLevelScoresGiftBoxesUnderTheColourSwitchAndPaysTheBonus()
     {
         string shots = string.Concat(Enumerable.Repeat(Straight + "show; ", 6));
-        string output = HostRun.Play(Save(5), "wait 5; send startPanel(Clone) OnClickStart; wait 3; send map1 OnMapClick; wait 2; send stage5 OnClickLevel; wait 8; "
+        string save = Save(5);
+        string output = HostRun.Play(save, "wait 5; send startPanel(Clone) OnClickStart; wait 3; send map1 OnMapClick; wait 2; send stage5 OnClickLevel; wait 8; "
             + "show; " + Tap + shots + "send ratePanel(Clone) OnClickClose; wait 3; show", ads: false);
         var s = HostRun.Shows(output);
         Assert.DoesNotContain("stageInfoPanel", s[0]);
@@ -116,5 +117,8 @@ public class JobsLevelTests
         Assert.Matches("^\\+(20|50)$", Text(s[1], "resultTxt"));
         int total = int.Parse(Text(s[6], "BullTxt"));
         Assert.Equal("Bonus:+" + (5 + total), Text(s[7], "coinSp"));
+        // the total is saved as the level's record
+        var user = JsonNode.Parse((string)JsonNode.Parse(File.ReadAllText(Path.Combine(save, "playerprefs.json")))["strings"]["userdata"]);
+        Assert.Equal(total, (int)user["Chapters"]["1"]["Levels"]["5"]["Score"]);
     }
 }

@@ -68,7 +68,8 @@ public class JobsRoundTests
 	[Fact]
 	public void ReviveByVideoGivesOneArrowAndTheRoundGoesOn()
 	{
-		string o = HostRun.Play(Enter(1) + Times(Wild, 6) + "show; send revivePanel(Clone) OnClickVideo; wait 2; send earnPanel(Clone) OnClickOK; wait 2; show; "
+		// OK tapped twice during the slide-out gives one arrow
+		string o = HostRun.Play(Enter(1) + Times(Wild, 6) + "show; send revivePanel(Clone) OnClickVideo; wait 2; send earnPanel(Clone) OnClickOK; send earnPanel(Clone) OnClickOK; wait 2; show; "
 			+ Wild + "show");
 		Assert.Contains("revivePanel(Clone) [RevivePanel]", After(o, "send stageInfoPanel"));
 		Assert.Contains("[sdk] playVideo", o);
@@ -80,13 +81,26 @@ public class JobsRoundTests
 	[Fact]
 	public void TheRatePromptPaysTwentyCoinsThenShowsTheWinPanel()
 	{
-		string o = HostRun.Play(Save(500, 9, false), Enter(9) + Times(Shot, 12) + "show; send ratePanel(Clone) OnClickRate; wait 2; show; "
+		// Rate tapped twice during the slide-out pays once and opens one win panel
+		string o = HostRun.Play(Save(500, 9, false), Enter(9) + Times(Shot, 12) + "show; send ratePanel(Clone) OnClickRate; send ratePanel(Clone) OnClickRate; wait 2; show; "
 			+ "send winPanel1(Clone) OnClickMenu; wait 3; show");
 		Assert.Contains("ratePanel(Clone) [RatePanel]", After(o, "send stageInfoPanel"));
-		string rated = After(o, "send ratePanel(Clone) OnClickRate");
+		string rated = o.Substring(o.IndexOf("> send ratePanel(Clone) OnClickRate"));
 		Assert.Contains("[sdk] commentApp", rated);
-		Assert.Contains("winPanel1(Clone) [WinPanel]", rated);
+		Assert.Single(Regex.Matches(rated.Substring(0, rated.IndexOf("> send winPanel1")), "winPanel1\\(Clone\\) \\[WinPanel\\]"));
 		Assert.Contains("coin [Text, CoinUpdater] \"" + (520 + 20 + Num(rated, "Bonus:\\+(\\d+)")) + "\"", After(o, "send winPanel1(Clone) OnClickMenu"));
+	}
+
+	[Fact]
+	public void AClosedRatePromptLeadsToTheWinPanelAndTheNextWinGoesStraightToIt()
+	{
+		string o = HostRun.Play(Save(500, 9, false), Enter(9) + Times(Shot, 12) + "send ratePanel(Clone) OnClickClose; wait 2; show; "
+			+ "send winPanel1(Clone) OnClickRetry; wait 2; send stageInfoPanel(Clone) OnClickOK; " + Tap + Times(Shot, 12) + "show");
+		string closed = After(o, "send ratePanel(Clone) OnClickClose");
+		Assert.Contains("winPanel1(Clone) [WinPanel]", closed.Substring(0, closed.IndexOf("> send winPanel1")));
+		string again = After(o, "send winPanel1(Clone) OnClickRetry");
+		Assert.Contains("winPanel1(Clone) [WinPanel]", again);
+		Assert.DoesNotContain("ratePanel", again);
 	}
 
 	[Fact]

@@ -171,7 +171,10 @@ public class RulesTests
 		UserData.GetInstance().AddMiaozhun();
 		GameConfig g = GameConfig.GetInstance();
 		Vector3 wide = centre.position + new Vector3(0.5f, 0, 0);
+		g.config = new LevelConfig { id = 4 };
 		Assert.Equal(11, Ring(arrow, wide));
+		g.config = new LevelConfig { id = 5 };   // a special level: the sight plays no part
+		Assert.Equal(2, Ring(arrow, wide));
 		g.GameMode = 2;
 		g.turn = 1;
 		Assert.Equal(11, Ring(arrow, wide));

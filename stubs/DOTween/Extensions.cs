@@ -40,6 +40,16 @@ namespace DG.Tweening
             t.killed = true;
             TweenEngine.Remove(t);
         }
+
+        /// <summary>Sends the tween to its end at once, a sequence's callbacks included (the game asks for them), and kills
+        /// it when it auto-kills.</summary>
+        public static void Complete(this Tween t, bool withCallbacks)
+        {
+            if (t.killed) return;
+            t.Goto(t.Duration);
+            t.elapsed = t.Duration;
+            if (t.autoKill) t.Kill();
+        }
     }
 
     internal static class Lerp

@@ -37,5 +37,7 @@ namespace UnityEngine
         internal bool awoken, started, enableSent;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine);
+        public void StopCoroutine(Coroutine routine) => routine.done = true;
+        public void StopAllCoroutines() => Coroutines.StopAll(this);
     }
 }
