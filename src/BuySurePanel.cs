@@ -13,6 +13,7 @@ public class BuySurePanel : MonoBehaviour, LayerOderInterface
     public UnityEngine.UI.Text descText;
     public UnityEngine.UI.Text text;
     public RectTransform bg;
+    private bool isOut;
 
     /// <summary>
     /// Must be set before Start runs, because Start reads it right away.
@@ -74,6 +75,8 @@ public class BuySurePanel : MonoBehaviour, LayerOderInterface
 
     public void OnClickOk()
     {
+        // A second tap during the slide-out buys nothing more.
+        if (isOut) return;
 
         // Coins are deducted without checking the balance, so the caller must check it before
         // opening this dialog.
@@ -106,6 +109,9 @@ public class BuySurePanel : MonoBehaviour, LayerOderInterface
 
     public void OutToAct()
     {
+        // Leaves once, so a second tap during the slide-out does nothing.
+        if (isOut) return;
+        isOut = true;
         Sequence s = DOTween.Sequence();
         s.Append(bg.DOAnchorPos(new Vector2(0, 1800), 0.3f).SetEase(Ease.OutSine));
         s.AppendCallback(() =>

@@ -16,6 +16,7 @@ public class LosePanel : MonoBehaviour,LayerOderInterface
 
 
     public bool Native;
+    private bool isOut;
 
     void Start()
     {
@@ -77,6 +78,9 @@ public class LosePanel : MonoBehaviour,LayerOderInterface
 
     public void OutToAct()
     {
+        // Leaves once, so a second tap during the slide-out does nothing.
+        if (isOut) return;
+        isOut = true;
         
         
         
@@ -105,6 +109,8 @@ public class LosePanel : MonoBehaviour,LayerOderInterface
     
     public void OnClickRetry()
     {
+        // A second tap during the slide-out retries no second time.
+        if (isOut) return;
         OutToAct();
         // Sent straight away, before the 0.3s or longer slide-out has finished.
         BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("Msg_Retry", null);

@@ -23,6 +23,7 @@ public class PausePanel : MonoBehaviour,LayerOderInterface
 
 
     public bool Native;
+    private bool isOut;
     
     public GameObject normal;
     public GameObject sp;
@@ -143,6 +144,9 @@ public class PausePanel : MonoBehaviour,LayerOderInterface
 
     public void OutToAct()
     {
+        // Leaves once, so a second tap during the slide-out does nothing.
+        if (isOut) return;
+        isOut = true;
         
 
         
@@ -170,6 +174,8 @@ public class PausePanel : MonoBehaviour,LayerOderInterface
 
     public void OnClickRetry()
     {
+        // A second tap during the slide-out retries no second time.
+        if (isOut) return;
         // LockArrow runs on the equipped arrow before the retry message is sent.
         UserData.GetInstance().LockArrow(UserData.GetInstance().GetEquipArrow());
         SoundManager.GetInstance().ResumeBGM();

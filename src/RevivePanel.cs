@@ -8,6 +8,7 @@ using AssemblyCSharp;
 public class RevivePanel : MonoBehaviour,LayerOderInterface {
 
     public RectTransform bg;
+    private bool isOut;
 	// Use this for initialization
 	void Start () {
         bg.anchoredPosition += new Vector2(0, 1700);
@@ -33,6 +34,8 @@ public class RevivePanel : MonoBehaviour,LayerOderInterface {
     /// </summary>
     public void OnClickVideo()
     {
+        // A second tap during the slide-out asks for no second video.
+        if (isOut) return;
         OutToAct();
         SDKManager.PlayVedio();
     }
@@ -48,6 +51,9 @@ public class RevivePanel : MonoBehaviour,LayerOderInterface {
 
     public void OutToAct()
     {
+        // Leaves once, so a second tap during the slide-out does nothing.
+        if (isOut) return;
+        isOut = true;
         var seq = DOTween.Sequence();
         seq.Append(bg.DOAnchorPos(new Vector2(0, 1800), 0.3f).SetEase(Ease.OutSine));
         // The second tween to the same spot only adds a 0.3 s hold; the panel is destroyed after
@@ -64,6 +70,9 @@ public class RevivePanel : MonoBehaviour,LayerOderInterface {
 
     public void OutToActLose()
     {
+        // Leaves once, so a second tap during the slide-out does nothing.
+        if (isOut) return;
+        isOut = true;
         var seq = DOTween.Sequence();
         seq.Append(bg.DOAnchorPos(new Vector2(0, 1800), 0.3f).SetEase(Ease.OutSine));
         seq.Append(bg.DOAnchorPos(new Vector2(0, 1800), 0.3f).SetEase(Ease.OutSine));

@@ -25,6 +25,7 @@ public class WinPanel : MonoBehaviour , LayerOderInterface
     public RectTransform bg;
     public GameObject Next;
     public bool Native;
+    private bool isOut;
 
     public GameObject normal;
     public GameObject sp;
@@ -182,6 +183,9 @@ public class WinPanel : MonoBehaviour , LayerOderInterface
     /// </summary>
     public void OutToAct()
     {
+        // Leaves once, so a second tap during the slide-out does nothing.
+        if (isOut) return;
+        isOut = true;
         Sequence seq = DOTween.Sequence();
         if (!Native)
         {
@@ -199,6 +203,8 @@ public class WinPanel : MonoBehaviour , LayerOderInterface
     }
    public void OnClickRetry()
     {
+        // A second tap during the slide-out retries no second time.
+        if (isOut) return;
         OutToAct();
         // Msg_Retry is sent straight away, while the panel is still sliding out. It is destroyed
         // about 0.3s later.

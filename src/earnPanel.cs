@@ -36,7 +36,6 @@ public class earnPanel : MonoBehaviour,LayerOderInterface {
     {
         // A second tap during the slide-out grants nothing more.
         if (isOut) return;
-        isOut = true;
         GameConfig.GetInstance().AddArrow(1);
         OutToAct();
         
@@ -50,6 +49,7 @@ public class earnPanel : MonoBehaviour,LayerOderInterface {
 
     public void OutToAct()
     {
+        isOut = true;
         var seq = DOTween.Sequence();
         seq.Append(bg.DOAnchorPos(new Vector2(0, 1800), 0.3f).SetEase(Ease.OutSine));
         seq.Append(bg.DOAnchorPos(new Vector2(0, 1800), 0.3f).SetEase(Ease.OutSine));

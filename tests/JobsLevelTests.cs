@@ -60,11 +60,11 @@ public class JobsLevelTests
         string save = Save(9);
         var s = HostRun.Shows(HostRun.Play(save, ToLevel(9) + "send stageInfoPanel(Clone) OnClickOK; wait 2; touch down 540 1000; touch up 540 1000; wait 2; "
             + "send gamePanel(Clone) OnOutWindClick; send wind5 OnWind5BtnClick; wait 1; show; send buySurePanel(Clone) OnClickOk; wait 1; "
-            + "send miaozhun OnClickMiaozhun; wait 1; send buySurePanel(Clone) OnClickOk; wait 1; show; " + FarRight + "show", ads: false));
+            + "send miaozhun OnClickMiaozhun; wait 1; send buySurePanel(Clone) OnClickOk; send buySurePanel(Clone) OnClickOk; wait 1; show; " + FarRight + "show", ads: false));
         Assert.Contains("<color=#ffa300ff>50</color>", s[0]);
         Assert.Equal("-5", Text(s[1], "windTxt"));
         Assert.Contains("ScoreBuff", s[1]);
-        // aimed far off, the sight puts it in the bull's-eye (counted 10), and it is used up
+        // aimed far off, the sight puts it in the bull's-eye (counted 10), and it is used up; OK tapped twice pays once
         Assert.Equal("10/24", Text(s[2], "BullTxt"));
         var user = JsonNode.Parse((string)JsonNode.Parse(File.ReadAllText(Path.Combine(save, "playerprefs.json")))["strings"]["userdata"]);
         Assert.Equal((350, false), ((int)user["Coin"], (bool)user["Miaozhun"]));

@@ -34,7 +34,7 @@ public class JobsRoundTests
 		string o = HostRun.Play(Save(500, 9, true), Enter(9) + Times(Shot, 12) + "show; send winPanel1(Clone) OnClickMenu; wait 3; show; "
 			+ "send bigMapPanel(Clone) OnClickBack; wait 1; send right OnClickNext; wait 2; show; send left OnClickPrevious; wait 2; "
 			+ "send map1 OnMapClick; wait 3; send stage9 OnClickLevel; wait 1; send giftPanel(Clone) OnClickStart; wait 5; send stageInfoPanel(Clone) OnClickOK; " + Tap
-			+ Times(Shot, 12) + "send winPanel1(Clone) OnClickRetry; wait 2; show; send stageInfoPanel(Clone) OnClickOK; " + Tap + Times(Shot, 12)
+			+ Times(Shot, 12) + "send winPanel1(Clone) OnClickRetry; send winPanel1(Clone) OnClickRetry; wait 2; show; send stageInfoPanel(Clone) OnClickOK; " + Tap + Times(Shot, 12)
 			+ "send winPanel1(Clone) OnClickNext; wait 3; send giftPanel(Clone) OnClickStart; wait 5");
 		int bonus = Num(o, "Bonus:\\+(\\d+)"), score = Num(o, "\"Score:(\\d+)\"");
 		Assert.Contains("[sdk] UmengFinishLevel(Level_009)", o);
@@ -46,7 +46,7 @@ public class JobsRoundTests
 		string forest = After(o, "send right OnClickNext");
 		Assert.Contains("MapNameText [Text] \"Forest\"", forest);
 		Assert.Contains("LevelText [Text] \"1/30\"", forest);
-		Assert.Contains("level [Text] \"STAGE 9\"", After(o, "send winPanel1(Clone) OnClickRetry"));
+		Assert.Single(Regex.Matches(After(o, "send winPanel1(Clone) OnClickRetry"), "level \\[Text\\] \"STAGE 9\""));   // retry tapped twice retries once
 		Assert.Contains("[sdk] UmengStartLevel(Level_010)", After(o, "send winPanel1(Clone) OnClickNext"));
 	}
 
@@ -54,11 +54,11 @@ public class JobsRoundTests
 	public void LosingOffersRetryAndMenuAndSavesNothing()
 	{
 		string o = HostRun.Play("wait 5; send dailyPanel(Clone) OnClickSign; send startPanel(Clone) OnClickStart; wait 3; send map1 OnMapClick; wait 3; send stage1 OnClickLevel; wait 5; "
-			+ "send stageInfoPanel(Clone) OnClickOK; " + Tap + Times(Wild, 6) + "show; send losePanel(Clone) OnClickRetry; wait 2; show; "
+			+ "send stageInfoPanel(Clone) OnClickOK; " + Tap + Times(Wild, 6) + "show; send losePanel(Clone) OnClickRetry; send losePanel(Clone) OnClickRetry; wait 2; show; "
 			+ "send stageInfoPanel(Clone) OnClickOK; " + Tap + Times(Wild, 6) + "send losePanel(Clone) OnClickMenu; wait 3; show", ads: false);
 		Assert.Contains("resultTxt [Text] \"Miss\"\n", o);
 		Assert.Contains("losePanel(Clone) [LosePanel]", o);
-		Assert.Contains("level [Text] \"STAGE 1\"", After(o, "send losePanel(Clone) OnClickRetry"));
+		Assert.Single(Regex.Matches(After(o, "send losePanel(Clone) OnClickRetry"), "level \\[Text\\] \"STAGE 1\""));   // retry tapped twice retries once
 		Assert.Equal(2, Regex.Matches(o, "UmengFailLevel\\(Level_001\\)").Count);
 		string map = After(o, "send losePanel(Clone) OnClickMenu");
 		Assert.Contains("coin [Text, CoinUpdater] \"520\"", map);
@@ -68,11 +68,11 @@ public class JobsRoundTests
 	[Fact]
 	public void ReviveByVideoGivesOneArrowAndTheRoundGoesOn()
 	{
-		// OK tapped twice during the slide-out gives one arrow
-		string o = HostRun.Play(Enter(1) + Times(Wild, 6) + "show; send revivePanel(Clone) OnClickVideo; wait 2; send earnPanel(Clone) OnClickOK; send earnPanel(Clone) OnClickOK; wait 2; show; "
+		// Video and OK each tapped twice during the slide-out play one video and give one arrow
+		string o = HostRun.Play(Enter(1) + Times(Wild, 6) + "show; send revivePanel(Clone) OnClickVideo; send revivePanel(Clone) OnClickVideo; wait 2; send earnPanel(Clone) OnClickOK; send earnPanel(Clone) OnClickOK; wait 2; show; "
 			+ Wild + "show");
 		Assert.Contains("revivePanel(Clone) [RevivePanel]", After(o, "send stageInfoPanel"));
-		Assert.Contains("[sdk] playVideo", o);
+		Assert.Single(Regex.Matches(o, "\\[sdk\\] playVideo"));
 		string revived = After(o, "send earnPanel(Clone) OnClickOK");
 		Assert.Matches("ArrowTxt \\[Text\\] \"1\"\\n  ChanceTxt \\[Text\\] \"4\"", revived);
 		Assert.Matches("ArrowTxt \\[Text\\] \"0\"\\n  ChanceTxt \\[Text\\] \"3\"", After(revived, "show"));
@@ -107,12 +107,12 @@ public class JobsRoundTests
 	public void PauseResumesRetriesAndGoesToTheMenu()
 	{
 		string o = HostRun.Play(Enter(1) + "wait 1; send pause OnPauseClick; wait 1; show; send pausePanel1(Clone) OnClickResume; wait 1; show; "
-			+ "send pause OnPauseClick; wait 1; send pausePanel1(Clone) OnClickRetry; wait 2; show; send stageInfoPanel(Clone) OnClickOK; " + Tap
+			+ "send pause OnPauseClick; wait 1; send pausePanel1(Clone) OnClickRetry; send pausePanel1(Clone) OnClickRetry; wait 2; show; send stageInfoPanel(Clone) OnClickOK; " + Tap
 			+ "wait 1; send pause OnPauseClick; wait 1; send pausePanel1(Clone) OnClickMenu; wait 3; show");
 		Assert.Contains("pausePanel1(Clone) [PausePanel]\n  task1 [Text] \"Score at least 20\"", o);
 		string resumed = After(o, "send pausePanel1(Clone) OnClickResume");
 		Assert.DoesNotContain("pausePanel1", resumed.Substring(0, resumed.IndexOf("> send")));
-		Assert.Contains("level [Text] \"STAGE 1\"", After(o, "send pausePanel1(Clone) OnClickRetry"));
+		Assert.Single(Regex.Matches(After(o, "send pausePanel1(Clone) OnClickRetry"), "level \\[Text\\] \"STAGE 1\""));   // retry tapped twice retries once
 		Assert.Contains("stageSelect(Clone) [StageSelect]", After(o, "send pausePanel1(Clone) OnClickMenu"));
 		Assert.Equal(3, Regex.Matches(o, "\\[sdk\\] ShowFullScreenAdPause").Count);
 	}
