@@ -88,10 +88,10 @@ public class LosePanel : MonoBehaviour,LayerOderInterface
         if (!Native)
         {
             s.Append(bg.DOAnchorPos(new Vector2(0, 1800), 0.3f).SetEase(Ease.OutSine));
+            // The second slide to y=1800 holds the panel off-screen another 0.3s (0.6s in all)
+            // before the callback; the native layout never slid in and leaves at once.
+            s.Append(bg.DOAnchorPos(new Vector2(0, 1800), 0.3f).SetEase(Ease.OutSine));
         }
-        // Appended in both modes, so a non-native panel runs two 0.3s slides to y=1800 (0.6s)
-        // before the callback.
-        s.Append(bg.DOAnchorPos(new Vector2(0, 1800), 0.3f).SetEase(Ease.OutSine));
         s.AppendCallback(()=>
         {
             SDKManager.HideNative();
