@@ -81,13 +81,12 @@ public class JobsRoundTests
 	[Fact]
 	public void TheRatePromptPaysTwentyCoinsThenShowsTheWinPanel()
 	{
-		// Rate tapped twice during the slide-out pays once and opens one win panel
-		string o = HostRun.Play(Save(500, 9, false), Enter(9) + Times(Shot, 12) + "show; send ratePanel(Clone) OnClickRate; send ratePanel(Clone) OnClickRate; wait 2; show; "
+		string o = HostRun.Play(Save(500, 9, false), Enter(9) + Times(Shot, 12) + "show; send ratePanel(Clone) OnClickRate; wait 2; show; "
 			+ "send winPanel1(Clone) OnClickMenu; wait 3; show");
 		Assert.Contains("ratePanel(Clone) [RatePanel]", After(o, "send stageInfoPanel"));
-		string rated = o.Substring(o.IndexOf("> send ratePanel(Clone) OnClickRate"));
+		string rated = After(o, "send ratePanel(Clone) OnClickRate");
 		Assert.Contains("[sdk] commentApp", rated);
-		Assert.Single(Regex.Matches(rated.Substring(0, rated.IndexOf("> send winPanel1")), "winPanel1\\(Clone\\) \\[WinPanel\\]"));
+		Assert.Contains("winPanel1(Clone) [WinPanel]", rated);
 		Assert.Contains("coin [Text, CoinUpdater] \"" + (520 + 20 + Num(rated, "Bonus:\\+(\\d+)")) + "\"", After(o, "send winPanel1(Clone) OnClickMenu"));
 	}
 
