@@ -31,7 +31,7 @@ public class FollowTarget : MonoBehaviour
 
     public Vector3 max;
 
-    private float flag = -1f;
+    private float timeScaleDirection = -1f;
 
     private Vector3 originPos;
 
@@ -50,7 +50,7 @@ public class FollowTarget : MonoBehaviour
     private void Start()
     {
         Mode = 1;
-        myTransform = base.transform;
+        myTransform = transform;
         originPos = myTransform.position;
     }
 
@@ -64,18 +64,18 @@ public class FollowTarget : MonoBehaviour
         // Time.deltaTime is scaled, so both the fall and the rise slow as time slows.
         if (Mode == 2 && look && Time.timeScale < 1f)
         {
-            Time.timeScale += flag * Time.deltaTime * 3f;
+            Time.timeScale += timeScaleDirection * Time.deltaTime * 3f;
             if (Time.timeScale <= 0.005f)
             {
                 Time.timeScale = 0.005f;
-                flag = 1f;
+                timeScaleDirection = 1f;
             }
             // At 0.9 the look phase ends and the camera switches to following LookTarget. Clearing
             // look stops this block, so 0.9 stays until something else sets the scale.
             if (Time.timeScale >= 0.9f)
             {
                 Time.timeScale = 0.9f;
-                base.GetComponent<Camera>().fieldOfView = 60f;
+                GetComponent<Camera>().fieldOfView = 60f;
                 follow = true;
                 look = false;
                 // Height offset is 20% of the camera's height above the look target at this
@@ -89,24 +89,23 @@ public class FollowTarget : MonoBehaviour
     {
         if (Mode == 1)
         {
-            if (follow && (bool)Target)
+            if (follow && Target)
             {
-                Vector3 vector = Target.position + offset;
-                vector.y = Mathf.Clamp(vector.y, 0.5f, 4f);
-                vector.x = Mathf.Clamp(vector.x, -2.9f, 2.9f);
-                vector.z = Mathf.Clamp(vector.z, -40f, GameConfig.GetInstance().JianBaCenter.position.z - 1f);
+                Vector3 desiredPos = Target.position + offset;
+                desiredPos.y = Mathf.Clamp(desiredPos.y, 0.5f, 4f);
+                desiredPos.x = Mathf.Clamp(desiredPos.x, -2.9f, 2.9f);
+                desiredPos.z = Mathf.Clamp(desiredPos.z, -40f, GameConfig.GetInstance().JianBaCenter.position.z - 1f);
                 // Lerp factor uses scaled deltaTime, so the camera lags more while time is slowed.
-                myTransform.position = Vector3.Lerp(myTransform.position, vector, smoothing * Time.deltaTime);
+                myTransform.position = Vector3.Lerp(myTransform.position, desiredPos, smoothing * Time.deltaTime);
                 if (Time.timeScale < 1f)
                 {
-                    Vector3 position = myTransform.position;
                     // Full speed returns only once the camera is within 8 units of -PreLen and
                     // range is enough. Without enough range, the 0.1 set by StartFollow is not
                     // restored in this class.
-                    if (position.z >= -GameConfig.PreLen + 8f && GameConfig.GetInstance().BowRangeEnough)
+                    if (myTransform.position.z >= -GameConfig.PreLen + 8f && GameConfig.GetInstance().BowRangeEnough)
                     {
                         Time.timeScale = 1f;
-                        base.GetComponent<Camera>().DOFieldOfView(60f, 1.3f);
+                        GetComponent<Camera>().DOFieldOfView(60f, 1.3f);
                     }
                 }
             }
@@ -114,17 +113,17 @@ public class FollowTarget : MonoBehaviour
         else if (look && LookTarget != null)
         {
             // Aims slightly beyond the target along +z rather than at its exact position.
-            Vector3 vector2 = LookTarget.position - myTransform.position + new Vector3(0f, 0f, 0.6f);
-            vector2.Normalize();
-            myTransform.forward = vector2;
+            Vector3 lookDir = LookTarget.position - myTransform.position + new Vector3(0f, 0f, 0.6f);
+            lookDir.Normalize();
+            myTransform.forward = lookDir;
         }
-        else if (follow && (bool)LookTarget)
+        else if (follow && LookTarget)
         {
-            Vector3 vector3 = LookTarget.position + offset;
-            vector3.y = Mathf.Clamp(vector3.y, 0.5f, 4f);
-            vector3.x = Mathf.Clamp(vector3.x, -2.9f, 2.9f);
-            vector3.z = Mathf.Clamp(vector3.z, -40f, GameConfig.GetInstance().JianBaCenter.position.z - 1f);
-            myTransform.position = Vector3.Lerp(myTransform.position, vector3, smoothing * Time.deltaTime);
+            Vector3 desiredPos = LookTarget.position + offset;
+            desiredPos.y = Mathf.Clamp(desiredPos.y, 0.5f, 4f);
+            desiredPos.x = Mathf.Clamp(desiredPos.x, -2.9f, 2.9f);
+            desiredPos.z = Mathf.Clamp(desiredPos.z, -40f, GameConfig.GetInstance().JianBaCenter.position.z - 1f);
+            myTransform.position = Vector3.Lerp(myTransform.position, desiredPos, smoothing * Time.deltaTime);
         }
     }
 
@@ -164,10 +163,10 @@ public class FollowTarget : MonoBehaviour
         LookTarget = t;
         look = true;
         // Resets the direction so Update slows time first, then speeds it up.
-        flag = -1f;
+        timeScaleDirection = -1f;
         Time.timeScale = 0.4f;
         // Narrow view for the slow-motion look. Update widens it back to 60.
-        base.GetComponent<Camera>().fieldOfView = 44f;
+        GetComponent<Camera>().fieldOfView = 44f;
     }
 
     public void StopLook()
@@ -184,19 +183,19 @@ public class FollowTarget : MonoBehaviour
     public void StopAndMove()
     {
         StopFollow();
-        float num = 0f;
-        float num2 = -2.5f;
-        float num3 = 0.4f;
+        float offsetY = 0f;
+        float offsetZ = -2.5f;
+        float offsetX = 0.4f;
         // Special levels put the camera higher, further back and further right of the target
         // centre.
         if (GameConfig.GetInstance().IsSpLevel())
         {
-            num = 1.5f;
-            num2 = -5.5f;
-            num3 = 0.8f;
+            offsetY = 1.5f;
+            offsetZ = -5.5f;
+            offsetX = 0.8f;
         }
-        Vector3 vector = GameConfig.GetInstance().JianBaCenter.position + new Vector3(num3, num, num2);
-        myTransform.DOMove(vector, 1.5f).SetEase(Ease.OutSine);
+        Vector3 viewPos = GameConfig.GetInstance().JianBaCenter.position + new Vector3(offsetX, offsetY, offsetZ);
+        myTransform.DOMove(viewPos, 1.5f).SetEase(Ease.OutSine);
         // Runs alongside the move; the sequence below does not wait on either tween.
         myTransform.DORotate(new Vector3(-1.5f, -8f, 2f), 1.6f);
         Sequence sequence = DOTween.Sequence();
@@ -209,18 +208,18 @@ public class FollowTarget : MonoBehaviour
         sequence.AppendInterval(0.7f);
         sequence.AppendCallback(delegate
         {
-            float num5 = 0f;
+            float yaw;
             if (GameConfig.GetInstance().GameMode == 2 && GameConfig.GetInstance().turn == 1)
             {
-                num5 = -40f;
+                yaw = -40f;
                 BaseAllSceneSingleton<ManagerScene>.GetInstance().CurScene.GetComponent<SceneGame>().handPlayer1.gameObject.SetActive(true);
             }
             else
             {
-                num5 = 0f;
+                yaw = 0f;
                 BaseAllSceneSingleton<ManagerScene>.GetInstance().CurScene.GetComponent<SceneGame>().hand.gameObject.SetActive(true);
             }
-            myTransform.DORotate(new Vector3(0f, num5, 0f), 0.4f);
+            myTransform.DORotate(new Vector3(0f, yaw, 0f), 0.4f);
             BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("Msg_JianbaDown", null);
             BaseAllSceneSingleton<ManagerScene>.GetInstance().CurScene.GetComponent<SceneGame>().Hero.SetActive(false);
         });
