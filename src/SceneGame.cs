@@ -39,7 +39,7 @@ public class SceneGame : SceneBase
 
 	private bool isInitedGame = false;
 
-	private float count;
+	private float holdTime;
 	public bool timeOut = false;
 	private Coroutine player1Shoot;     // the opponent's pending shot, stopped when the round is left or retried
 
@@ -65,9 +65,9 @@ public class SceneGame : SceneBase
 
 	private float errLimite =0.5f;     //控制手指按住时长，不超过该值狭义认为是点击
 
+    private Vector2 touchStartPos = new Vector2(-999, -999);
+    private Vector2 prevTouchPos = new Vector2(-999, -999);
     private Vector2 curTouchPos = new Vector2(-999, -999);
-    private Vector2 curTouchPos1 = new Vector2(-999, -999);
-    private Vector2 curTouchPos2 = new Vector2(-999, -999);
     private float r = 0.595f;
 
 	/// <summary>
@@ -271,11 +271,11 @@ public class SceneGame : SceneBase
       
         if (IsPress() && validTouch)
         {
-            count += Time.deltaTime;
+            holdTime += Time.deltaTime;
             
             GetCurTouchPos();
             
-            Vector2 dif = curTouchPos2 - curTouchPos;
+            Vector2 dif = curTouchPos - touchStartPos;
             
             // The angular step is perpendicular to the drag: dragging up (dif.y > 0) turns
             // negative around x, dragging right turns positive around y.
@@ -324,7 +324,7 @@ public class SceneGame : SceneBase
             }
             handRoot.localEulerAngles = euler;
             // Holding for 10.75 s fires by itself, using the same path as a release.
-            if (count >= 10.75f)
+            if (holdTime >= 10.75f)
             {
                 SendDir();
                 StartCoroutine(Shoot());
@@ -341,7 +341,7 @@ public class SceneGame : SceneBase
             //箭头设为原值
             first = false;
             //停顿时间不超过 errLimite 界定点击   否则为计力
-            if (count > errLimite)	//射出
+            if (holdTime > errLimite)	//射出
             {
                 // SendDir must run before Shoot so Msg_HitPos is sent before Msg_Shoot.
                 SendDir();
@@ -547,19 +547,19 @@ public class SceneGame : SceneBase
 	/// </summary>
 	void SetStartTouchPos()
 	{
-		if (Input.GetMouseButtonDown (0)&&curTouchPos==new Vector2(-999,-999)) {
+		if (Input.GetMouseButtonDown (0)&&touchStartPos==new Vector2(-999,-999)) {
 			validTouch = true;
-			curTouchPos = Input.mousePosition;
-			count=0f;
+			touchStartPos = Input.mousePosition;
+			holdTime=0f;
 		}
 		if (Input.touchCount > 0) 
 		{
 			Touch touch=Input.GetTouch(0);
-			if(touch.phase==TouchPhase.Began&&curTouchPos==new Vector2(-999,-999))
+			if(touch.phase==TouchPhase.Began&&touchStartPos==new Vector2(-999,-999))
 			{
 				validTouch=true;
-				curTouchPos = Input.GetTouch (0).position;
-				count=0f;
+				touchStartPos = Input.GetTouch (0).position;
+				holdTime=0f;
 			}
 		}
 	}
@@ -568,7 +568,7 @@ public class SceneGame : SceneBase
 		if (Input.GetMouseButton (0))
 		{
 			validTouch=true;
-			curTouchPos = Input.mousePosition;
+			touchStartPos = Input.mousePosition;
 		}
 		if (Input.touchCount > 0) 
 		{
@@ -576,7 +576,7 @@ public class SceneGame : SceneBase
 			if(touch.phase==TouchPhase.Moved)
 			{
 				validTouch=true;
-				curTouchPos = Input.GetTouch (0).position;
+				touchStartPos = Input.GetTouch (0).position;
 			}
 		}
 	}
@@ -587,27 +587,27 @@ public class SceneGame : SceneBase
 	void ResetStartTouchPos()
 	{
 		validTouch = false;
-		curTouchPos = new Vector2(-999,-999);
-        curTouchPos1 = new Vector2(-999, -999);
-        curTouchPos2 = new Vector2(-999, -999);
-        count = 0f;
+		touchStartPos = new Vector2(-999,-999);
+        prevTouchPos = new Vector2(-999, -999);
+        curTouchPos = new Vector2(-999, -999);
+        holdTime = 0f;
 	}
 	
 	void GetCurTouchPos()
 	{
-        curTouchPos1 = curTouchPos2;
+        prevTouchPos = curTouchPos;
        
         if (Application.platform == RuntimePlatform.Android ||  Application.platform == RuntimePlatform.IPhonePlayer) {
-            curTouchPos2 = Input.GetTouch(0).position;
+            curTouchPos = Input.GetTouch(0).position;
         }
         else
         {
-            curTouchPos2 = Input.mousePosition;
+            curTouchPos = Input.mousePosition;
         }
 		// On the first sample of a drag the previous sample is set equal to the current one.
 		if (first) 
 		{
-            curTouchPos1 = curTouchPos2;
+            prevTouchPos = curTouchPos;
 			first=false;
 		}
     }
@@ -640,7 +640,7 @@ public class SceneGame : SceneBase
         RaycastHit hit;
         
         //射线发出方向由面板hand准心及相机点决定
-        Vector3 direction = ((GameObject)handRoot.gameObject).GetComponent<Breath>().GetZhunxingPos() - ShootCamera.position;
+        Vector3 direction = handRoot.gameObject.GetComponent<Breath>().GetZhunxingPos() - ShootCamera.position;
         direction.Normalize();
         
         int beamHit = 1 << LayerMask.NameToLayer("Water");
@@ -1497,7 +1497,7 @@ public class SceneGame : SceneBase
             else
             {
                 ShootCamera.GetComponent<FollowTarget>().ResetPosPVP();
-                handPlayer1.ResetAngle();;
+                handPlayer1.ResetAngle();
                 handPlayer1.Ctrl(false);
                 handPlayer1.Idle();
             }
@@ -1563,8 +1563,8 @@ public class SceneGame : SceneBase
     {
         SDKManager.overNum++;
 		SDKManager.FailLevel(GameConfig.GetInstance().config.id);
-        MicData ddd = new MicData("fail",false);
-        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_EFFECT", ddd);
+        MicData micData = new MicData("fail",false);
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_EFFECT", micData);
         SoundManager.GetInstance().SetBGMVolume(0.3f);
         BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("Msg_GameUIRefresh", null);
 
@@ -1596,8 +1596,8 @@ public class SceneGame : SceneBase
         if (!GameConfig.GetInstance().IsSpLevel())
         {
             SDKManager.FinishLevel(GameConfig.GetInstance().config.id);
-            MicData ddd = new MicData("success",false);
-            BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_EFFECT", ddd);
+            MicData micData = new MicData("success",false);
+            BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_EFFECT", micData);
             SoundManager.GetInstance().SetBGMVolume(0.3f);
             GameConfig.GetInstance().CalResult();
             BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("Msg_GameUIRefresh", null);
@@ -1631,8 +1631,8 @@ public class SceneGame : SceneBase
 	public void ShowWinPanelSp(object data)
 	{
 		SDKManager.FinishLevel(GameConfig.GetInstance().config.id);
-		MicData ddd = new MicData("success", false);
-		BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener ("PLAY_EFFECT", ddd);
+		MicData micData = new MicData("success", false);
+		BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener ("PLAY_EFFECT", micData);
 		SoundManager.GetInstance().SetBGMVolume(0.3f);
 		GameConfig.GetInstance().CalResultSp();
 		BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("Msg_GameUIRefresh", null);
@@ -1681,8 +1681,8 @@ public class SceneGame : SceneBase
 			// Background music index is MapIndex + 1, so map 0 plays BG1.
 			GameConfig.GetInstance ().StartInitGame = true;
             string bgm = "BG" + (GameConfig.GetInstance().MapIndex + 1);
-            MicData vvv = new MicData(bgm, true);
-            BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_BGM", vvv);
+            MicData micData = new MicData(bgm, true);
+            BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_BGM", micData);
         }
         if (LoadingManager.GetInstance().curView == "start")
         {
@@ -1690,8 +1690,8 @@ public class SceneGame : SceneBase
             StartCoroutine(DelayRemoveLoading());
 
 
-            MicData ddd = new MicData("BGmenu", true);
-            BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_BGM", ddd);
+            MicData micData = new MicData("BGmenu", true);
+            BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_BGM", micData);
         }
         if (LoadingManager.GetInstance().curView == "map")
         {
@@ -1699,8 +1699,8 @@ public class SceneGame : SceneBase
             InitMapView();
             StartCoroutine(DelayRemoveLoading());
 
-            MicData ddd = new MicData("BGmenu", true);
-            BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_BGM", ddd);
+            MicData micData = new MicData("BGmenu", true);
+            BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_BGM", micData);
         }
         if (LoadingManager.GetInstance().curView == "shop")
         {
@@ -1708,8 +1708,8 @@ public class SceneGame : SceneBase
             InitShopView();
             StartCoroutine(DelayRemoveLoading());
 
-            MicData ddd = new MicData("BGmenu", true);
-            BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_BGM", ddd);
+            MicData micData = new MicData("BGmenu", true);
+            BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_BGM", micData);
         }
         if (LoadingManager.GetInstance().curView == "pvp")
         {
@@ -1717,8 +1717,8 @@ public class SceneGame : SceneBase
             InitPvpView();
             StartCoroutine(DelayRemoveLoading());
 
-            MicData ddd = new MicData("BGmenu", true);
-            BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_BGM", ddd);
+            MicData micData = new MicData("BGmenu", true);
+            BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_BGM", micData);
         }
     }
 
