@@ -238,12 +238,9 @@ public class Arrow : MonoBehaviour
         }
         else
         {
-            float vy;
-            vy = myTransform.position.y;
-
             // Mode 2 places the camera just to the side of the target and 2.5 ahead of the arrow,
             // looking back at it as it arrives.
-            followCamera.position = new Vector3(hitPos.x + 0.18f, vy, myTransform.position.z + 2.5f);
+            followCamera.position = new Vector3(hitPos.x + 0.18f, myTransform.position.y, myTransform.position.z + 2.5f);
             followCameraScript.Mode = 2;
             followCameraScript.Look(myTransform);
             followCameraScript.smoothing = 6;
@@ -595,19 +592,19 @@ public class Arrow : MonoBehaviour
 
         if (GameConfig.GetInstance().GameMode == 1 || GameConfig.GetInstance().turn == 1)
         {
-            bool hasSpleveldown = GameConfig.GetInstance().IsSpLevel();
+            bool isSpLevel = GameConfig.GetInstance().IsSpLevel();
 
             // The message payload must be a boxed Vector3, otherwise this cast throws.
             hitPos = (Vector3)data;
 
-            if (UserData.GetInstance().HaveMiaozhun() && !hasSpleveldown)
+            if (UserData.GetInstance().HaveMiaozhun() && !isSpLevel)
             {
                 hitPos = GameConfig.GetInstance().JianBaCenter.position;
             }
             float tempx = hitPos.x;
             float tempy;
             float len = GameConfig.ArrowStartLen;
-            if (!hasSpleveldown)
+            if (!isSpLevel)
             {
                 if (GameConfig.GetInstance().BowRangeEnough)
                 {
@@ -646,14 +643,14 @@ public class Arrow : MonoBehaviour
             Vector3 temp = hitPos - BaseAllSceneSingleton<ManagerScene>.GetInstance().CurScene.GetComponent<SceneGame>().hand.GetHandArrowPos();
             temp.x = 0;
             float angle = Vector3.Angle(temp, new Vector3(0, 0, 1));
-            tempy = Mathf.Abs((float)len * Mathf.Tan(Mathf.Deg2Rad * angle));
+            tempy = Mathf.Abs(len * Mathf.Tan(Mathf.Deg2Rad * angle));
             tempx = Mathf.Clamp(tempx, -3, 3);
             tempy = Mathf.Clamp(tempy, 0.8f, 10);
 
             originPos = new Vector3(tempx, tempy + 0.6f, -GameConfig.PreLen + len);
             myTransform.position = originPos;
 
-            if (!hasSpleveldown)
+            if (!isSpLevel)
             {
                 // The bow is too weak here, so the arrow is aimed 1.4 higher at a point below the
                 // ground just past the board. LateUpdate then ends the flight once y drops to 0.2.
@@ -689,22 +686,22 @@ public class Arrow : MonoBehaviour
             // many shots that player has left. Example: with HitNumPlayer1 at 2, the index is 5 -
             // 2 - 1 = 2. A HitNumPlayer1 of 5 or more makes the index negative.
             int huan = 5 - GameConfig.GetInstance().HitNumPlayer1 - 1;
-            int deg = GameConfig.GetInstance().bulls[huan];
-            float dis = GetDisByHuan(deg);
+            int bull = GameConfig.GetInstance().bulls[huan];
+            float dis = GetDisByHuan(bull);
             // Picks a random direction around the centre, so the ring chosen above is kept and
             // only the angle varies.
             float c = Random.Range(0f, 359f) * Mathf.Deg2Rad;
-            float to = Mathf.Cos(c) * dis;
+            float xo = Mathf.Cos(c) * dis;
             float yo = Mathf.Sin(c) * dis;
-            hitPos = new Vector3(GameConfig.GetInstance().JianBaCenter.position.x + to, GameConfig.GetInstance().JianBaCenter.position.y + yo, GameConfig.GetInstance().JianBaCenter.position.z);
-            float tempx = to;
+            hitPos = new Vector3(GameConfig.GetInstance().JianBaCenter.position.x + xo, GameConfig.GetInstance().JianBaCenter.position.y + yo, GameConfig.GetInstance().JianBaCenter.position.z);
+            float tempx = xo;
             float tempy;
             float len = GameConfig.ArrowStartLen;
 
             Vector3 temp = hitPos - BaseAllSceneSingleton<ManagerScene>.GetInstance().CurScene.GetComponent<SceneGame>().handPlayer1.GetHandArrowPos();
             temp.x = 0;
             float angle = Vector3.Angle(temp, new Vector3(0, 0, 1));
-            tempy = Mathf.Abs((float)len * Mathf.Tan(Mathf.Deg2Rad * angle));
+            tempy = Mathf.Abs(len * Mathf.Tan(Mathf.Deg2Rad * angle));
 
             tempx = Mathf.Clamp(tempx, -3, 3);
             tempy = Mathf.Clamp(tempy, 0.8f, 10);
