@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
-using System;
 
 /// <summary>
 /// Match-screen HUD for the versus mode; every handler is driven by MSGCenter messages registered
@@ -428,13 +427,12 @@ public class GamePanelPvp : MonoBehaviour, LayerOderInterface
         float g = 244 - 242 * (1 - percentage);
         float b = 14 - 12 * (1 - percentage);
         timeobj.GetComponent<Image>().color = new Color(r / 255, g / 255, b / 255, 1);
-        Vector3 scrPoint = BaseAllSceneSingleton<ManagerScene>.GetInstance().CurScene.GetComponent<SceneGame>().hand.GetZhunxingPos();
-        Vector2 pt = shoot.WorldToScreenPoint(scrPoint);
-        // These locals shadow the w and h fields; they scale screen pixels to a 1080x1920
-        // reference canvas.
-        float w = 1080.0f / Screen.width;
-        float h = 1920.0f / Screen.height;
-        timeCircle.anchoredPosition = new Vector2(pt.x * w, pt.y * h);
+        Vector3 sightPos = BaseAllSceneSingleton<ManagerScene>.GetInstance().CurScene.GetComponent<SceneGame>().hand.GetZhunxingPos();
+        Vector2 screenPoint = shoot.WorldToScreenPoint(sightPos);
+        // Scales screen pixels to a 1080x1920 reference canvas.
+        float scaleX = 1080.0f / Screen.width;
+        float scaleY = 1920.0f / Screen.height;
+        timeCircle.anchoredPosition = new Vector2(screenPoint.x * scaleX, screenPoint.y * scaleY);
     }
 
     //计时开关
@@ -560,7 +558,7 @@ public class GamePanelPvp : MonoBehaviour, LayerOderInterface
 
     public void OnHitResult(object data)
     {
-        Int32 result = (Int32)data;
+        int result = (int)data;
 
         if (GameConfig.GetInstance().turn == 1)
         {
@@ -592,7 +590,6 @@ public class GamePanelPvp : MonoBehaviour, LayerOderInterface
             }
             resultTxt.text = str;
 
-            RectTransform rect = resultTxt.GetComponent<RectTransform>();
             resultTxt.gameObject.SetActive(true);
             resultTxt.color = Color.white;
 

@@ -108,7 +108,7 @@ public class ViewGame : MonoBehaviour ,LayerOderInterface{
 
         // The shoot camera must be set before Update and OnJianbaPerfect use it to project world
         // points.
-        shoot = ManagerScene.GetInstance().CurScene.GetComponent<SceneGame>().ShootCamera.GetComponent<Camera>(); ;
+        shoot = ManagerScene.GetInstance().CurScene.GetComponent<SceneGame>().ShootCamera.GetComponent<Camera>();
         RefreshUI(null);
         LayerOderManager.GetInstance().Push(this);
         SDKManager.StartLevel(GameConfig.GetInstance().config.id);
@@ -594,7 +594,6 @@ public class ViewGame : MonoBehaviour ,LayerOderInterface{
         }
         resultTxt.text = txt;
 
-        RectTransform rect = resultTxt.GetComponent<RectTransform>();
         resultTxt.gameObject.SetActive(true);
         resultTxt.color = Color.white;
 
@@ -610,10 +609,10 @@ public class ViewGame : MonoBehaviour ,LayerOderInterface{
 
     public void OnArrowRecyle(object data)
     {
-        int num = (int)data;
+        int arrowCount = (int)data;
         string txt = string.Empty;
         // Any value other than 1 shows the two-arrow text.
-        if(num == 1)
+        if(arrowCount == 1)
         {
             txt = "Add 1 arrow";
         }
@@ -623,7 +622,6 @@ public class ViewGame : MonoBehaviour ,LayerOderInterface{
         }
         arrowRecyleTxt.text = txt;
 
-        RectTransform rect = arrowRecyleTxt.GetComponent<RectTransform>();
         arrowRecyleTxt.gameObject.SetActive(true);
         arrowRecyleTxt.color = Color.white;
 
@@ -653,8 +651,8 @@ public class ViewGame : MonoBehaviour ,LayerOderInterface{
 
     public void OnIncreaseArrowNum(object data)
     {
-        int num = (int)data;
-        IncreaseTxt.text = "+" + num.ToString();
+        int arrowCount = (int)data;
+        IncreaseTxt.text = "+" + arrowCount.ToString();
         // Each call snaps the badge back to y = -230 at full opacity before it rises to -154 in
         // 0.3 seconds. The fade of 0.5 seconds is started only after the rise.
         Increase.anchoredPosition = new Vector2(-374,-230);
