@@ -708,6 +708,6 @@ public class GameConfig
         {
             return false;
         }
-        return config.id % 5 == 0 && config.id % 30 != 0;
+        return config.id % 5 == 0 && config.id % LevelNum != 0;
     }
 }

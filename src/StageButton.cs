@@ -30,7 +30,7 @@ public class StageButton : MonoBehaviour
     {
         // Every fifth level id except multiples of 30 hides the normal look; for example, 5 and 25
         // hide it, while 30 and 60 keep it.
-        if (config.id % 5 == 0 && config.id % 30 != 0 && normal != null)
+        if (config.id % 5 == 0 && config.id % GameConfig.LevelNum != 0 && normal != null)
         {
             normal.SetActive(false);
         }
