@@ -300,7 +300,6 @@ public class Breath : MonoBehaviour
     /// </summary>
     public GameObject Generate(GameObject root, Dictionary<string, SkinMeshInfo> _skmr)
     {
-        float timeNeed = Time.realtimeSinceStartup;
         List<CombineInstance> combine = new List<CombineInstance>();
         List<Material> materials = new List<Material>();
         List<Transform> bones = new List<Transform>();
@@ -338,13 +337,13 @@ public class Breath : MonoBehaviour
             }
         }
 
-        SkinnedMeshRenderer bone = root.GetComponent<SkinnedMeshRenderer>();
-        bone.sharedMesh = new Mesh();
+        SkinnedMeshRenderer skinnedRenderer = root.GetComponent<SkinnedMeshRenderer>();
+        skinnedRenderer.sharedMesh = new Mesh();
         // useMatrices false: the parts are combined in their own mesh space with no transform
         // applied.
-        bone.sharedMesh.CombineMeshes(combine.ToArray(), false, false);
-        bone.bones = bones.ToArray();
-        bone.materials = materials.ToArray();
+        skinnedRenderer.sharedMesh.CombineMeshes(combine.ToArray(), false, false);
+        skinnedRenderer.bones = bones.ToArray();
+        skinnedRenderer.materials = materials.ToArray();
 
         return root;
     }
@@ -355,16 +354,16 @@ public class Breath : MonoBehaviour
     }
 
     /// <summary>
-    /// Mounts a fresh arrow instance under the first child named arrowName; if none exists, arrow
+    /// Mounts a fresh arrow instance under the first child named parentName; if none exists, arrow
     /// stays unset.
     /// </summary>
-    public void MountEquip(GameObject root, string arrowName)
+    public void MountEquip(GameObject root, string parentName)
     {
         Transform[] transformChildrens = root.GetComponentsInChildren<Transform>(true);
         bool isFind = false;
         for (int i = 0; i < transformChildrens.Length; i++)
         {
-            if (transformChildrens[i].name == arrowName)
+            if (transformChildrens[i].name == parentName)
             {
                 arrowParent = transformChildrens[i];
                 string arrowPath = GameConfig.GetInstance().GetShowArrow();
