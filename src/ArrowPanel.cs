@@ -42,14 +42,14 @@ public class ArrowPanel : MonoBehaviour
     {
         effect = Instantiate(BaseAllSceneSingleton<LoadingManager>.GetInstance().GetObject("prefab/ui/shopeffect")) as GameObject;
         var path = "prefab/hero/nan";
-        GameObject o = Instantiate(BaseAllSceneSingleton<LoadingManager>.GetInstance().GetObject(path)) as GameObject;
-        o.SetActive(false);
-        heros.Add(o);
+        GameObject maleHero = Instantiate(BaseAllSceneSingleton<LoadingManager>.GetInstance().GetObject(path)) as GameObject;
+        maleHero.SetActive(false);
+        heros.Add(maleHero);
 
         path = "prefab/hero/nv";
-        GameObject o1 = Instantiate(BaseAllSceneSingleton<LoadingManager>.GetInstance().GetObject(path)) as GameObject;
-        o1.SetActive(false);
-        heros.Add(o1);
+        GameObject femaleHero = Instantiate(BaseAllSceneSingleton<LoadingManager>.GetInstance().GetObject(path)) as GameObject;
+        femaleHero.SetActive(false);
+        heros.Add(femaleHero);
         RefreshArrow();
         RefreshUI();
     }

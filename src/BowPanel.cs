@@ -47,9 +47,9 @@ public class BowPanel : MonoBehaviour
         {
             // Prefab names run from bow_1 to bow_4, matching index 1 to 4.
             var path = "prefab/bow/bow_" + (i + 1);
-            GameObject o = Instantiate(BaseAllSceneSingleton<LoadingManager>.GetInstance().GetObject(path)) as GameObject;
-            o.SetActive(false);
-            bows.Add(o);
+            GameObject bow = Instantiate(BaseAllSceneSingleton<LoadingManager>.GetInstance().GetObject(path)) as GameObject;
+            bow.SetActive(false);
+            bows.Add(bow);
         }
 
         RefreshBow();

@@ -72,7 +72,6 @@ public class DataUpdater : BaseAllSceneSingleton<DataUpdater> {
 	/// </summary>
 	/// <returns>The local version.</returns>
 	public int GetLocalVersion() {
-		string sourceVersionFilePath = Path.Combine(Application.streamingAssetsPath, UpdateConfig.VersionFile);
 		string persistentVersionFilePath = Path.Combine(Application.persistentDataPath, UpdateConfig.VersionFile);
 
 		// 先从persistentPath读版本文件

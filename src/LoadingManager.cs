@@ -325,7 +325,7 @@ public class LoadingManager:BaseAllSceneSingleton<LoadingManager>{
 	/// </summary>
 	public void Update(){
 		if (startLoad && nextView != string.Empty) {
-			if(CurResLoaded==true){
+			if(CurResLoaded){
 				//开始新加载
 				if (nextView == "game") {
 					// For "game" the last three indices map to the dynamic entries; e.g. with
@@ -363,7 +363,7 @@ public class LoadingManager:BaseAllSceneSingleton<LoadingManager>{
 			}else{
 				//检查是否加载完毕
 				CurResLoadPercent = req.progress;
-				if(req.isDone==true){
+				if(req.isDone){
 					// A missing path still stores a null asset, which marks it as loaded and skips
 					// it next time.
 					loadedRes [loadName] = req.asset;

@@ -214,8 +214,7 @@ public class WinPanel : MonoBehaviour , LayerOderInterface
    {
        // The next level is config.id + 1 in the same chapter. Data is reloaded before config so
        // both use the current Chapter.
-       int a = GameConfig.GetInstance().config.id + 1;
-       GameConfig.GetInstance().LevelId = a;
+       GameConfig.GetInstance().LevelId = GameConfig.GetInstance().config.id + 1;
        GameConfig.GetInstance().data =UserData.GetInstance().GetLevelInfo(GameConfig.GetInstance().config.Chapter,GameConfig.GetInstance().LevelId);
        GameConfig.GetInstance().config = GameData.GetInstance().GetLevelInfo(GameConfig.GetInstance().config.Chapter, GameConfig.GetInstance().LevelId);
        if (GameConfig.GetInstance().config.JianbaMode == 1)
