@@ -46,14 +46,14 @@ public class AnimalJianba : MonoBehaviour
         // Game mode 2 reads pvpConfig and centres x on 0.
         if (GameConfig.GetInstance().GameMode == 2)
         {
-            z = (float)GameConfig.GetInstance().pvpConfig.JianBaDistance;
+            z = GameConfig.GetInstance().pvpConfig.JianBaDistance;
             x = 0;
 
         }
         else
         {
-            z = (float)GameConfig.GetInstance().config.JianBaDistance;
-            x = (float)GameConfig.GetInstance().config.JianBaX;
+            z = GameConfig.GetInstance().config.JianBaDistance;
+            x = GameConfig.GetInstance().config.JianBaX;
         }
 
         // Spreads the target up to 1.5 units to either side of the configured x.
@@ -82,15 +82,14 @@ public class AnimalJianba : MonoBehaviour
     {
         if (down)
         {
-            Vector3 v = myTransform.localEulerAngles;
             // localEulerAngles returns 0 to 360, so at 360 degrees per second the fall takes about
             // a quarter second.
-            if (v.x <= 90)
+            if (myTransform.localEulerAngles.x <= 90)
             {
-                Vector3 old = myTransform.localEulerAngles + new Vector3(360 * Time.deltaTime, 0, 0);
-                myTransform.localEulerAngles = old;
+                Vector3 newV = myTransform.localEulerAngles + new Vector3(360 * Time.deltaTime, 0, 0);
+                myTransform.localEulerAngles = newV;
 
-                if (old.x >= 90)
+                if (newV.x >= 90)
                 {
                     down = false;
                     GameObject.Destroy(gameObject);

@@ -7,7 +7,7 @@ public class Aroud : MonoBehaviour
 
     private void Start()
     {
-        myTransform = base.transform;
+        myTransform = transform;
     }
 
     private void LateUpdate()

@@ -50,13 +50,13 @@ public class Jianba : MonoBehaviour
         float x;
         if (GameConfig.GetInstance().GameMode == 2)
         {
-            z = (float)GameConfig.GetInstance().pvpConfig.JianBaDistance;
+            z = GameConfig.GetInstance().pvpConfig.JianBaDistance;
             x = 0;
         }
         else
         {
-            z = (float)GameConfig.GetInstance().config.JianBaDistance;
-            x = (float)GameConfig.GetInstance().config.JianBaX;
+            z = GameConfig.GetInstance().config.JianBaDistance;
+            x = GameConfig.GetInstance().config.JianBaX;
         }
     
         float targetZ = z - GameConfig.PreLen;
@@ -87,10 +87,9 @@ public class Jianba : MonoBehaviour
             {
                 if (dir == -1)
                 {
-                    Vector3 v = move.localPosition;
                     // Turns around at ±2.17 local units. The check runs before the step, so it can
                     // overshoot by one frame's movement.
-                    if (v.x <= -2.17f)
+                    if (move.localPosition.x <= -2.17f)
                     {
                         dir = 1;
                     }

@@ -59,7 +59,6 @@ public class Jiazi : MonoBehaviour
             boxs[i].localPosition = pos[i];
         }
         float dis = GameConfig.GetInstance().config.JianBaDistance;
-        float X = GameConfig.GetInstance().config.JianBaX;
 
 
         // The frame sits preLen short of the configured distance, e.g. a distance of 30 puts it at
@@ -97,10 +96,10 @@ public class Jiazi : MonoBehaviour
     public void OnShowBox(object data)
     {
         // The message payload must be a boxed Vector3 or the cast throws.
-        Vector3 pos = (Vector3)data;
+        Vector3 hitPos = (Vector3)data;
 
         boxeff.gameObject.SetActive(true);
-        boxeff.position = pos;
+        boxeff.position = hitPos;
         // A new hit restarts the wait, so an earlier hit's hide cannot cut this flash short.
         this.StopAllCoroutines();
         this.StartCoroutine(DelayHideEff());

@@ -59,14 +59,14 @@ public class SpecialJianba : MonoBehaviour
         float x;
         if (GameConfig.GetInstance().GameMode == 2)
         {
-            z = (float)GameConfig.GetInstance().pvpConfig.JianBaDistance;
+            z = GameConfig.GetInstance().pvpConfig.JianBaDistance;
             x = 0;
 
         }
         else
         {
-            z = (float)GameConfig.GetInstance().config.JianBaDistance;
-            x = (float)GameConfig.GetInstance().config.JianBaX;
+            z = GameConfig.GetInstance().config.JianBaDistance;
+            x = GameConfig.GetInstance().config.JianBaX;
         }
         float targetZ = z - GameConfig.PreLen;
         transform.position = new Vector3(x, 0.15f, targetZ);
