@@ -140,7 +140,6 @@ public class ColorSwitch : MonoBehaviour {
     public void EnableChange(object data)
     {
         // Expects a bool; any other payload throws.
-        bool s = (bool)data;
-        change = s;
+        change = (bool)data;
     }
 }

@@ -5,7 +5,7 @@ public class ImageBreathParam : MonoBehaviour
 
     private Transform myTransform;
     private float counter;
-    private float flag = 1;
+    private float direction = 1;
     /// <summary>
     /// Scale change per second; at 0.071, one sweep from 0.9 to 1.1 takes about 2.8 seconds.
     /// </summary>
@@ -23,22 +23,22 @@ public class ImageBreathParam : MonoBehaviour
         scale = speed * Time.deltaTime;
 
 
-        if (flag == 1)
+        if (direction == 1)
         {
             if (myTransform.localScale.x >= 1.1f)
             {
-                flag = -1;
+                direction = -1;
             }
         }
         else
         {
             if (myTransform.localScale.x <= 0.9f)
             {
-                flag = 1;
+                direction = 1;
             }
         }
         // Bounds are checked before this step, so scale can pass 1.1 or 0.9 by one frame's step.
-        myTransform.localScale += new Vector3(scale, scale, scale) * flag;
+        myTransform.localScale += new Vector3(scale, scale, scale) * direction;
 
     }
 }

@@ -6,7 +6,7 @@ public class ImgBreath : MonoBehaviour {
 
     Transform myTransform;
     float counter = 0;
-    float flag = 1.0f;
+    float direction = 1.0f;
 
 	// Use this for initialization
 	void Start () {
@@ -21,21 +21,21 @@ public class ImgBreath : MonoBehaviour {
 
         // The direction flips only after a bound is crossed, so the scale can pass 0.9 or 1.1 by
         // one frame's step.
-        if (flag == 1)
+        if (direction == 1)
         {
             if (myTransform.localScale.x >= 1.1f)
             {
-                flag = -1;
+                direction = -1;
             }
         }
         else
         {
             if (myTransform.localScale.x <= 0.9f)
             {
-                flag = 1;
+                direction = 1;
             }
         }
 
-        myTransform.localScale += new Vector3(speed, speed, speed) * flag;
+        myTransform.localScale += new Vector3(speed, speed, speed) * direction;
 	}
 }
