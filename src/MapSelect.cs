@@ -120,9 +120,9 @@ public class MapSelect : MonoBehaviour
     /// <summary>
     /// Started from Start, so the scroll runs on a later frame.
     /// </summary>
-    public IEnumerator ScrollTo(int num)
+    public IEnumerator ScrollTo(int page)
     {
         yield return 0.04f;
-        pageView.ScrollToPage(num);
+        pageView.ScrollToPage(page);
     }
 }

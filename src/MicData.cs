@@ -11,9 +11,9 @@ public struct MicData{
 	/// <summary>
 	/// Loop defaults to true when no second argument is given.
 	/// </summary>
-	public MicData(string filename,bool b=true){
+	public MicData(string filename,bool isLoop=true){
 		path=filename;
-		loop=b;
+		loop=isLoop;
 	}
 
 

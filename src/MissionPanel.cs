@@ -99,8 +99,7 @@ public class MissionPanel : MonoBehaviour, LayerOderInterface
         mSequence.Append(bg.DOAnchorPos(new Vector2(0, 1800), 0.3f).SetEase(Ease.OutSine));
         mSequence.AppendCallback(delegate()
         {
-            int index = UserData.GetInstance().RandMission();
-            curIndex = index;
+            curIndex = UserData.GetInstance().RandMission();
             mode = 1;
             InitUI();
             StartCoroutine(IntoAct1());

@@ -86,10 +86,10 @@ public class PvpMatchPanel : MonoBehaviour
 
             //匹配玩家昵称，赋值给全局
             int id = Random.Range(10, 99999);
-            string na = "Player" + id.ToString();
-            this.PlayerName.text = na;
+            string nickname = "Player" + id.ToString();
+            this.PlayerName.text = nickname;
             GameConfig.GetInstance().sex = playerSex;
-            GameConfig.GetInstance().PlayerId = na;
+            GameConfig.GetInstance().PlayerId = nickname;
 
             if (playerSex == 1)
             {

@@ -50,7 +50,7 @@ public class StageButton : MonoBehaviour
             GetComponent<Button>().interactable = true;
             LevelTxt.text = config.Level.ToString();
 
-            if (data.Metal == true)
+            if (data.Metal)
             {
                 metal.SetActive(true);
             }

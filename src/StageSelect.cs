@@ -25,7 +25,6 @@ public class StageSelect : MonoBehaviour
     void Init()
     {
         MapName.text = GameData.GetInstance().chapterData[ViewBigMap.MapId + 1].Name;
-        Object button = BaseAllSceneSingleton<LoadingManager>.GetInstance().GetObject("prefab/ui/stageButton");
         for (int i = 0; i < GameConfig.LevelNum; i++)
         {
             var newObj = objs[i];

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 
@@ -63,8 +62,7 @@ public class ViewStart : MonoBehaviour, LayerOderInterface
     {
         daily.interactable = false;
         mission.interactable = false;
-        String tSceneName = "map";
-        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("Msg_GoTo", tSceneName);
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("Msg_GoTo", "map");
 
         Destroy(this.gameObject);
     }
@@ -72,8 +70,7 @@ public class ViewStart : MonoBehaviour, LayerOderInterface
 
     public void OnClickShop()
     {
-        string sceneName = "shop";
-        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("Msg_GoTo", sceneName);
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("Msg_GoTo", "shop");
 
         Destroy(this.gameObject);
     }
